@@ -1,0 +1,31 @@
+using UnityEngine;
+using System.Collections;
+using UnityEngine.UI;
+
+public class TipEffect : MonoBehaviour {
+	Image tipImg;
+	
+	[HideInInspector]
+	public bool state = true;
+
+	void Start () {
+		tipImg = GetComponent<Image> ();
+		StartCoroutine (hideGo ());
+    }
+
+	/// <summary>
+	/// Toggles the image every 0.5 s, so it shows for 0.5 s and hides for 0.5 s while state is
+	/// true.
+	/// </summary>
+	IEnumerator hideGo(){
+		while (state) {
+			tipImg.enabled = !tipImg.enabled;
+			yield return new WaitForSeconds (0.5f);
+		}
+    }
+	public void setState(bool _state){
+		state = _state;
+		tipImg.enabled = state;
+		StopCoroutine (hideGo ());
+    }
+}
