@@ -74,7 +74,7 @@ public class NetManager
 		
 		Debug.Log("连接服务器:" + StaticData.ServerIP + "   "+ StaticData.ServerPort);
 
-		bool isConnect = MNet.Get().Connect(StaticData.ServerIP, StaticData.ServerPort);
+		bool isConnect = MNet.Get().Connect(System.Environment.GetEnvironmentVariable("SERVER_IP") ?? StaticData.ServerIP, StaticData.ServerPort);
         if (isConnect)
         {
             // Message 1 carries the device UID then the channel string, in that order.

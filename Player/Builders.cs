@@ -1,0 +1,81 @@
+// The scenes and prefabs of the game, built in code: what each scene or prefab file would hold and
+// the code needs (root objects with the game's scripts, the inspector arrays and values). Art is
+// left blank; what the code looks up and is not here is made blank by the engine stand-in.
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace GamePlayer
+{
+    public static partial class Builders
+    {
+        public static void Register()
+        {
+            RegisterLogin();
+        }
+
+        static void RegisterLogin()
+        {
+            Engine.RegisterScene("ServerScene", () => Script<ServerChoose>("Canvas"));
+            Engine.RegisterScene("SplashScene", () => Script<NoticeShow1>("Canvas"));
+            Engine.RegisterScene("NoticeScene", () => Script<NoticeShow>("Canvas"));
+            Engine.RegisterScene("LoginScene", () =>
+            {
+                GameObject net = new GameObject("NetOffCanvas");
+                net.AddComponent<AudioSource>();
+                Engine.Add<MsgTipUI>(net, tip => tip.msgLayer.SetActive(false));
+                net.AddComponent<NetConnect>();
+                Script<LoginUI>("MainCanvas", ui => ui.TipPanel.SetActive(false));
+                Script<TipEffect>("im_tip");
+                Script<RegisterEvent>("RegisterEvent");
+            });
+            Engine.RegisterScene("LoadingScene", () =>
+            {
+                Canvas match = Script<Canvas>("LoadMatchCanvas");
+                LoadingUI loading = Script<LoadingUI>("Canvas", ui =>
+                {
+                    ui.matchCanvas = match;
+                    ui.msgGo = Children<Transform>(match.gameObject, "msgGo", 6).Select(t => t.gameObject).ToArray();
+                    ui.im_tips = Children<Transform>(ui.gameObject, "im_tip", 3).Select(t => t.gameObject).ToArray();
+                    ui.T_loadNum = Children<Text>(match.gameObject, "T_loadNum", 6);
+                });
+                Script<LoadingMove>("im_loading", move =>
+                {
+                    move.loadingBar = loading.loadingBar;
+                    move.sprRes = new[] { new Sprite(), new Sprite() };
+                });
+            });
+            Engine.RegisterScene("RoleChoose", () => Script<RoleChoose>("MainCanvas", ui =>
+            {
+                ui.setGo = Children<Transform>(ui.gameObject, "setGo", 16).Select(t => t.gameObject).ToArray();
+                ui.btn_role = Children<Button>(ui.gameObject, "btn_role", 4);
+                ui.introGo = Children<Transform>(ui.gameObject, "introGo", 4).Select(t => t.gameObject).ToArray();
+            }));
+            Engine.RegisterScene("RoleSet", () => Script<RoleSet>("MainCanvas", ui =>
+            {
+                ui.valueStar = Children<Transform>(ui.gameObject, "valueStar", 12).Select(t => t.gameObject).ToArray();
+                ui.im_chooseShow = Children<Transform>(ui.gameObject, "im_chooseShow", 4).Select(t => t.gameObject).ToArray();
+                ui.sexGo = Children<Transform>(ui.gameObject, "sexGo", 2).Select(t => t.gameObject).ToArray();
+                ui.introGo = Children<Transform>(ui.gameObject, "introGo", 4).Select(t => t.gameObject).ToArray();
+            }));
+        }
+
+        /// <summary>A root object of the scene carrying the script T.</summary>
+        static T Script<T>(string name, Action<T> setup = null) where T : Component
+        {
+            return Engine.Add(new GameObject(name), setup);
+        }
+
+        /// <summary>Children name0..name(n-1) of parent, each carrying T: an inspector array.</summary>
+        static T[] Children<T>(GameObject parent, string name, int n) where T : Component
+        {
+            return Enumerable.Range(0, n).Select(i =>
+            {
+                GameObject child = new GameObject(name + i);
+                child.transform.SetParent(parent.transform);
+                return child.GetComponent<T>() ?? child.AddComponent<T>();
+            }).ToArray();
+        }
+    }
+}
