@@ -13,7 +13,19 @@ namespace GamePlayer
         public static void Register()
         {
             RegisterLogin();
+            RegisterMain();
+            RegisterBag();
+            RegisterMenuPanels();
+            RegisterBattle();
+            RegisterGuidance();
         }
+
+        // Each in a file of its own: Builders.Main.cs, .Bag.cs, .MenuPanels.cs, .Battle.cs, .Guidance.cs.
+        static partial void RegisterMain();
+        static partial void RegisterBag();
+        static partial void RegisterMenuPanels();
+        static partial void RegisterBattle();
+        static partial void RegisterGuidance();
 
         static void RegisterLogin()
         {
@@ -62,13 +74,13 @@ namespace GamePlayer
         }
 
         /// <summary>A root object of the scene carrying the script T.</summary>
-        static T Script<T>(string name, Action<T> setup = null) where T : Component
+        internal static T Script<T>(string name, Action<T> setup = null) where T : Component
         {
             return Engine.Add(new GameObject(name), setup);
         }
 
         /// <summary>Children name0..name(n-1) of parent, each carrying T: an inspector array.</summary>
-        static T[] Children<T>(GameObject parent, string name, int n) where T : Component
+        internal static T[] Children<T>(GameObject parent, string name, int n) where T : Component
         {
             return Enumerable.Range(0, n).Select(i =>
             {
