@@ -36,7 +36,15 @@ namespace GamePlayer
             {
                 GameObject net = new GameObject("NetOffCanvas");
                 net.AddComponent<AudioSource>();
-                Engine.Add<MsgTipUI>(net, tip => tip.msgLayer.SetActive(false));
+                Engine.Add<MsgTipUI>(net, tip =>
+                {
+                    // The dialog's texts and buttons sit on msgLayer, so hiding it hides them.
+                    foreach (Component part in new Component[] { tip.title, tip.content, tip.btn_Yes, tip.btn_No })
+                        part.transform.SetParent(tip.msgLayer.transform);
+                    tip.Text_btn_Yes.transform.SetParent(tip.btn_Yes.transform);
+                    tip.Text_btn_No.transform.SetParent(tip.btn_No.transform);
+                    tip.msgLayer.SetActive(false);
+                });
                 net.AddComponent<NetConnect>();
                 Script<LoginUI>("MainCanvas", ui => ui.TipPanel.SetActive(false));
                 Script<TipEffect>("im_tip");
@@ -58,19 +66,33 @@ namespace GamePlayer
                     move.sprRes = new[] { new Sprite(), new Sprite() };
                 });
             });
-            Engine.RegisterScene("RoleChoose", () => Script<RoleChoose>("MainCanvas", ui =>
+            // The settings panel that ShowOwnMsg.onSetting opens.
+            Engine.RegisterPrefab("Prefabs/UI/SettingCanvas", go =>
             {
-                ui.setGo = Children<Transform>(ui.gameObject, "setGo", 16).Select(t => t.gameObject).ToArray();
-                ui.btn_role = Children<Button>(ui.gameObject, "btn_role", 4);
-                ui.introGo = Children<Transform>(ui.gameObject, "introGo", 4).Select(t => t.gameObject).ToArray();
-            }));
-            Engine.RegisterScene("RoleSet", () => Script<RoleSet>("MainCanvas", ui =>
+                go.AddComponent<Canvas>();
+                go.AddComponent<SettingUI>();
+            });
+            Engine.RegisterScene("RoleChoose", () =>
             {
-                ui.valueStar = Children<Transform>(ui.gameObject, "valueStar", 12).Select(t => t.gameObject).ToArray();
-                ui.im_chooseShow = Children<Transform>(ui.gameObject, "im_chooseShow", 4).Select(t => t.gameObject).ToArray();
-                ui.sexGo = Children<Transform>(ui.gameObject, "sexGo", 2).Select(t => t.gameObject).ToArray();
-                ui.introGo = Children<Transform>(ui.gameObject, "introGo", 4).Select(t => t.gameObject).ToArray();
-            }));
+                Script<Camera>("Main Camera").tag = "MainCamera";
+                Script<RoleChoose>("MainCanvas", ui =>
+                {
+                    ui.setGo = Children<Transform>(ui.gameObject, "setGo", 16).Select(t => t.gameObject).ToArray();
+                    ui.btn_role = Children<Button>(ui.gameObject, "btn_role", 4);
+                    ui.introGo = Children<Transform>(ui.gameObject, "introGo", 4).Select(t => t.gameObject).ToArray();
+                });
+            });
+            Engine.RegisterScene("RoleSet", () =>
+            {
+                Script<Camera>("Main Camera").tag = "MainCamera";
+                Script<RoleSet>("MainCanvas", ui =>
+                {
+                    ui.valueStar = Children<Transform>(ui.gameObject, "valueStar", 12).Select(t => t.gameObject).ToArray();
+                    ui.im_chooseShow = Children<Transform>(ui.gameObject, "im_chooseShow", 4).Select(t => t.gameObject).ToArray();
+                    ui.sexGo = Children<Transform>(ui.gameObject, "sexGo", 2).Select(t => t.gameObject).ToArray();
+                    ui.introGo = Children<Transform>(ui.gameObject, "introGo", 4).Select(t => t.gameObject).ToArray();
+                });
+            });
         }
 
         /// <summary>A root object of the scene carrying the script T.</summary>

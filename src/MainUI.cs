@@ -248,8 +248,8 @@ public class MainUI : MonoBehaviour
 
     public void HideMatchLayer()
     {
-        // Needs ShowMatchLayer to have run first, since matchCanvas is only set there.
-        matchCanvas.enabled = false;
+        // matchCanvas is only set by ShowMatchLayer; with no match started there is nothing to hide.
+        if (matchCanvas != null) matchCanvas.enabled = false;
         isMatchState = false;
         CancelInvoke("WaitForTime");
     }

@@ -83,6 +83,9 @@ namespace UnityEngine.UI
     }
     public class InputField : Selectable
     {
-        public string text { get; set; } = "";
+        string value = "";
+        /// <summary>The Text that shows what is typed; setting text updates it, as in Unity.</summary>
+        public Text textComponent { get; set; }
+        public string text { get => value; set { this.value = value ?? ""; if (textComponent != null) textComponent.text = this.value; } }
     }
 }
