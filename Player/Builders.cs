@@ -66,6 +66,9 @@ namespace GamePlayer
                     move.sprRes = new[] { new Sprite(), new Sprite() };
                 });
             });
+            // The toasts of MsgTipUI rise and remove themselves.
+            Engine.RegisterPrefab("Prefabs/Effect/MsgTips", go => go.AddComponent<TipMsgEffect>());
+            Engine.RegisterPrefab("Prefabs/Effect/MsgTips1", go => go.AddComponent<TipMsgEffect>());
             // The settings panel that ShowOwnMsg.onSetting opens.
             Engine.RegisterPrefab("Prefabs/UI/SettingCanvas", go =>
             {

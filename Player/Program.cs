@@ -123,7 +123,7 @@ namespace GamePlayer
         public static string Show()
         {
             var screen = new System.Text.StringBuilder("scene " + Engine.ActiveScene + "\n");
-            foreach (GameObject go in Engine.Live.Where(o => o.activeInHierarchy))
+            foreach (GameObject go in Engine.Live.Where(o => o.activeInHierarchy && !Hidden(o.transform)))
             {
                 Text text = Own<Text>(go);
                 InputField input = Own<InputField>(go);
@@ -131,6 +131,12 @@ namespace GamePlayer
                 if (!string.IsNullOrEmpty(shown)) screen.Append("  " + Path(go.transform) + ": " + shown + "\n");
             }
             return screen.ToString();
+        }
+
+        /// <summary>Under a disabled Canvas, which draws nothing.</summary>
+        static bool Hidden(Transform t)
+        {
+            return t != null && (Own<Canvas>(t.gameObject) is Canvas c && !c.enabled || Hidden(t.parent));
         }
 
         /// <summary>The component that the object holds, without making a placeholder one.</summary>

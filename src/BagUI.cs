@@ -1201,8 +1201,8 @@ public class BagUI : MonoBehaviour {
 
                 }
                 StaticData.role_weaponAll.Remove(_gid2);
-                // This is passed the upgraded weapon's gid, not the consumed one.
-                MainMenuManager.GetInstance().ReSetChooseWpn(_gid);
+                MainMenuManager.GetInstance().ReSetChooseWpn(_gid2);
+                ResetCostWpnShow();
 
                 //处理武器强化时的额外预赠概率
                 extraPercent = person;
@@ -1216,7 +1216,6 @@ public class BagUI : MonoBehaviour {
             // This refreshes the grid but keeps the target selected (false), so its new level and
             // attack are redrawn.
             UpdateBagData(false);
-            ResetCostWpnShow();
             MsgTipUI.instance.ShowMsgBox(210);
         }
         else if (_state == 1)
@@ -1252,7 +1251,7 @@ public class BagUI : MonoBehaviour {
 
                 }
                 StaticData.role_weaponAll.Remove(_gid2);
-                MainMenuManager.GetInstance().ReSetChooseWpn(_gid);
+                MainMenuManager.GetInstance().ReSetChooseWpn(_gid2);
                 ResetCostWpnShow();
 
             }

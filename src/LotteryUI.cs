@@ -613,10 +613,10 @@ public class LotteryUI : MonoBehaviour {
         if (state == 0)
         {
            
-            // These paths go through GameObject.Find, which only finds active objects, so the
-            // exchange objects must be active in the main canvas when a reply arrives.
+            // GameObject.Find only finds active objects, so the open exchange panel is found by
+            // path and the hidden box animation through FindChild, as state 1 does below.
             GameObject.Find("MainCanvas/GameObject/exchange").SetActive(false);
-            GameObject.Find("MainCanvas/GameObject/exchangeAnim").SetActive(true);
+            GameObject.Find("MainCanvas").transform.FindChild("GameObject/exchangeAnim").gameObject.SetActive(true);
             GameObject.Find("MainCanvas/GameObject").GetComponent<RegisterEvent1>().BoxAnim();
 
             AudioControl.GetInstance().playWhichAudio(GameObject.Find("MainCanvas/GameObject/exchangeAnim").gameObject, "adv_win");

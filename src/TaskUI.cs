@@ -193,8 +193,8 @@ public class TaskUI : MonoBehaviour
             Image giftIcon = taskTr.FindChild("im_extra").GetComponent<Image>();
             Text Text_gift = taskTr.FindChild("T_extra").GetComponent<Text>();
             string rewardId = dailyTaskData[taskStr]["reward_id"];
-            // No reward id hides the extra-reward icon and text. Nothing turns them back on in
-            // this method, so a reused cell stays hidden later.
+            // No reward id hides the extra-reward icon and text; a reward shows them again, since
+            // a rebuild reuses the cells.
             if (rewardId == null || rewardId == string.Empty)
             {
                 giftIcon.gameObject.SetActive(false);
@@ -202,6 +202,8 @@ public class TaskUI : MonoBehaviour
             }
             else
             {
+                giftIcon.gameObject.SetActive(true);
+                Text_gift.gameObject.SetActive(true);
                 string rewardClass = dailyTaskData[taskStr]["reward_class"];
                 // Class "1" shows a reward only for id "201"; any other id there keeps the cell's
                 // previous sprite and text.
@@ -397,6 +399,8 @@ public class TaskUI : MonoBehaviour
                 }
                 else
                 {
+                    giftIcon.gameObject.SetActive(true);
+                    Text_gift.gameObject.SetActive(true);
                     string rewardClass = growTaskData[taskStr]["reward_class"];
                     Text_gift.text = growTaskData[taskStr]["reward_val"];
                     if (rewardClass == "1")
@@ -533,6 +537,8 @@ public class TaskUI : MonoBehaviour
             }
             else
             {
+                giftIcon.gameObject.SetActive(true);
+                Text_gift.gameObject.SetActive(true);
                 string rewardClass = acvTaskData[keyStr]["reward_class"];
                 Text_gift.text = acvTaskData[keyStr]["reward_val"];
                 if (rewardClass == "1")

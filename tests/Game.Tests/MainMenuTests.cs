@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>C.12-14 and C.25-27: the main menu, buying, back to login, matches, prepare and ready.</summary>
@@ -127,7 +128,7 @@ public class MainMenuTests
             Assert.Equal(Bytes((byte)0), run.Sent(1017)[0]);
             Assert.False(Find<MatchUI>().GetComponent<Canvas>().enabled);
             run.Frames(1.5f);
-            Assert.Contains("(2秒)", run.Screen);
+            Assert.Contains("(2秒)", Find<MatchUI>().transform.Find("MatchLayer/T_time1").GetComponent<Text>().text);
 
             run.Server.Send("1005 b:0 i:10000");
             run.Until(() => Engine.ActiveScene == "LoadingScene", "LoadingScene");
