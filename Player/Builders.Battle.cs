@@ -25,6 +25,8 @@ namespace GamePlayer
             internal static void Register()
             {
                 Engine.RegisterScene("GameScene", Build);
+                // The project's gravity: CreateBullet throws a grenade up at 50 * flight time / 2, so it lands at its range.
+                Physics.gravity = new Vector3(0, -50, 0);
 
                 Engine.RegisterPrefab("Prefabs/NewMap1", Map);
                 Engine.RegisterPrefab("Prefabs/NewMap2", Map);
@@ -56,11 +58,12 @@ namespace GamePlayer
                 Engine.RegisterPrefab("Prefabs/Bullet/gun", go => Engine.Add<psMove>(go, ps => { ps.isGun = true; Child(go, "GameObject"); }));
             }
 
-            static void Build()
+            internal static void Build()
             {
                 GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
                 camera.AddComponent<Camera>();
-                Engine.Add<Grayscale>(camera, gray => gray.enabled = false);
+                // The hide filter: off until hiding, with its shader (art: a placeholder), or its Start turns it off.
+                Engine.Add<Grayscale>(camera, gray => { gray.enabled = false; gray.shader = Resources.Load<Shader>("Hidden/Grayscale Effect"); });
                 camera.AddComponent<CameraFollow>();
                 camera.AddComponent<GameNet>();
 
@@ -115,6 +118,13 @@ namespace GamePlayer
                     ui.wpnIcon = ui.wpnBg.Select(bg => Child(bg.gameObject, "wpnIcon").AddComponent<Image>()).ToArray();
                     ui.wpnQuality = ui.wpnBg.Select(bg => Child(bg.gameObject, "wpnQuality").AddComponent<Image>()).ToArray();
                     ui.im_wpnChoose.SetParent(ui.reliveLayer.transform);
+                    // The tutorial finds the relive layer by name (EndCanvas/ReliveLayer/Image).
+                    ui.reliveLayer.name = "ReliveLayer";
+                    // The team result rows and the win and fail marks sit on endLayer2; the marks wait hidden.
+                    foreach (Component part in new Component[] { ui.Content_blue, ui.Content_red, ui.resultLayer.transform, ui.im_win.transform, ui.im_fail.transform, ui.im_win2.transform, ui.im_fail2.transform })
+                        part.transform.SetParent(ui.endLayer2.transform);
+                    foreach (GameObject mark in new[] { ui.im_win, ui.im_fail, ui.im_win2, ui.im_fail2 })
+                        mark.SetActive(false);
                 });
 
                 GameObject choose = new GameObject("ChooseCanvas");
@@ -190,7 +200,8 @@ namespace GamePlayer
 
             static void Shot<T>(GameObject go) where T : WeaponAttack
             {
-                go.AddComponent<Rigidbody>();
+                // Arrows and bullets fly straight; only the grenade falls.
+                Engine.Add<Rigidbody>(go, body => body.useGravity = typeof(T) == typeof(BombAttack));
                 Trigger(go, 0.2f);
                 go.AddComponent<T>();
             }

@@ -330,8 +330,10 @@ public class ChooseSkill : MonoBehaviour
 		cardList.Add(_id);
 		if ((StaticData.GameChooseMode==0)||(StaticData.GameChooseMode==2)) {
 			showExp.UpdateCard(_id);
-			// Drops the set just answered; this needs at least three entries in randList.
-			randList.RemoveRange(0,3);
+			// Drops the set just answered; a card listed by 1044 answers no set.
+			if (randList.Count >= 3) {
+				randList.RemoveRange(0,3);
+			}
 			if (randList.Count >= 3) {
 				ShowRandCard();
 			} else {

@@ -168,6 +168,8 @@ public class GameEndMng : MonoBehaviour
     {
         //播放音效
         AudioControl.GetInstance().playWhichAudio(this.gameObject, "ui_button_push");
+        // A retry ends the countdown, so it does not retry a second time on its own.
+        CancelInvoke("ReliveTime");
         // A value of 0 means no weapon was picked, so nothing is sent. The equipment change goes
         // out ahead of the respawn request in the same call.
         if (wpnNewChoose != 0)

@@ -394,6 +394,8 @@ namespace UnityEngine
 
         public static void Frame(float deltaTime)
         {
+            // A command between frames stands for input handled in the frame before: what it destroyed goes at that frame's end.
+            foreach (var d in doomed.ToArray()) if (d.at <= Time.time) { doomed.Remove(d); Kill(d.obj); }
             frameCount++;
             Time.Advance(deltaTime);
             Input.NextFrame();

@@ -28,6 +28,15 @@ namespace UnityEngine
         public bool isTrigger { get; set; }
         internal virtual float Size => 0.5f;
         internal float Radius { get { var s = transform.localScale; return Size * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); } }
+        /// <summary>Half the length of the upright segment the sphere sweeps (a capsule); 0 for a ball.</summary>
+        internal virtual float Half => 0;
+        /// <summary>Distance from that segment to p (or to an upright segment of half length half at p).</summary>
+        internal float Gap(Vector3 p, float half = 0)
+        {
+            Vector3 d = p - transform.position;
+            float dy = Math.Max(0, Math.Abs(d.y) - Half - half);
+            return (float)Math.Sqrt(d.x * d.x + dy * dy + d.z * d.z);
+        }
         public Vector3 ClosestPointOnBounds(Vector3 p)
         {
             Vector3 c = transform.position, d = p - c;
@@ -35,7 +44,11 @@ namespace UnityEngine
         }
     }
     public class SphereCollider : Collider { public float radius { get; set; } = 0.5f; internal override float Size => radius; }
-    public class CapsuleCollider : Collider { public float radius { get; set; } = 0.5f; public float height { get; set; } = 2; internal override float Size => radius; }
+    public class CapsuleCollider : Collider
+    {
+        public float radius { get; set; } = 0.5f; public float height { get; set; } = 2; internal override float Size => radius;
+        internal override float Half => Math.Max(0, height / 2 - radius) * Math.Abs(transform.localScale.y);
+    }
     public class BoxCollider : Collider
     {
         public Vector3 size { get; set; } = Vector3.one;
@@ -63,6 +76,7 @@ namespace UnityEngine
     public static class Physics
     {
         internal static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
+        public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
 
         static List<Collider> Colliders()
         {
@@ -78,6 +92,8 @@ namespace UnityEngine
                 if (!g.activeInHierarchy) continue;
                 foreach (var c in g.comps.ToArray())
                 {
+                    // Gravity pulls a body in flight; one at rest stays, as on the ground the stand-in lacks.
+                    if (c is Rigidbody fly && fly.velocity != Vector3.zero && fly.useGravity && !fly.isKinematic) fly.velocity += gravity * dt;
                     if (c is Rigidbody rb && rb.velocity != Vector3.zero) rb.transform.position += rb.velocity * dt;
                     if (c is AI.NavMeshAgent agent) agent.Move(dt);
                 }
@@ -89,7 +105,7 @@ namespace UnityEngine
                 {
                     Collider a = cols[i], b = cols[j];
                     if (a.gameObject == b.gameObject || a.destroyed || b.destroyed) continue;
-                    if (Vector3.Distance(a.transform.position, b.transform.position) > a.Radius + b.Radius) continue;
+                    if (a.Gap(b.transform.position, b.Half) > a.Radius + b.Radius) continue;
                     var key = (a, b);
                     now.Add(key);
                     bool trigger = a.isTrigger || b.isTrigger;
@@ -110,7 +126,7 @@ namespace UnityEngine
         static bool InMask(Collider c, int mask) => (mask & (1 << c.gameObject.layer)) != 0;
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1) =>
-            Colliders().Where(c => InMask(c, layerMask) && Vector3.Distance(c.transform.position, position) <= radius + c.Radius).ToArray();
+            Colliders().Where(c => InMask(c, layerMask) && c.Gap(position) <= radius + c.Radius).ToArray();
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -1)
         {
