@@ -66,6 +66,8 @@ namespace UnityEngine
 
         internal static bool IsOn(GameObject g) => g.Live && g.activeInHierarchy;
         internal static bool Concrete(Type t) => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface;
+        // A scene or prefab file holds the engine's parts that its scripts ask for; the game's own scripts are put on by the builders.
+        internal static bool Placeholder(Type t) => Concrete(t) && t.Assembly == typeof(Engine).Assembly;
 
         internal static Component AddComp(GameObject go, Type type, Action<Component> setup)
         {
@@ -93,7 +95,7 @@ namespace UnityEngine
                     if (!typeof(Object).IsAssignableFrom(ft) || filling.Contains(ft) || f.IsDefined(typeof(HideInInspector)) || (Object)f.GetValue(comp)) continue;
                     if (ft == typeof(GameObject)) f.SetValue(comp, NewChild(comp.gameObject, f.Name));
                     else if (typeof(Transform).IsAssignableFrom(ft)) f.SetValue(comp, NewChild(comp.gameObject, f.Name).transform);
-                    else if (Concrete(ft)) f.SetValue(comp, NewChild(comp.gameObject, f.Name).GetComponent(ft));
+                    else if (Concrete(ft)) f.SetValue(comp, AddComp(NewChild(comp.gameObject, f.Name), ft, null));
                 }
             }
             finally { if (added) filling.Remove(type); }

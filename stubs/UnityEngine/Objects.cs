@@ -76,14 +76,14 @@ namespace UnityEngine
         public Component GetComponent(Type t)
         {
             foreach (var c in comps) if (t.IsInstanceOfType(c)) return c;
-            return lenient && Engine.Concrete(t) ? Engine.AddComp(this, t, null) : null;
+            return lenient && Engine.Placeholder(t) ? Engine.AddComp(this, t, null) : null;
         }
         public T GetComponentInChildren<T>()
         {
             var list = new List<T>();
             Collect(list, false, true);
             if (list.Count > 0) return list[0];
-            return lenient && Engine.Concrete(typeof(T)) ? (T)(object)Engine.AddComp(this, typeof(T), null) : default;
+            return lenient && Engine.Placeholder(typeof(T)) ? (T)(object)Engine.AddComp(this, typeof(T), null) : default;
         }
         public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)

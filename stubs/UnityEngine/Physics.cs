@@ -104,7 +104,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < cols.Count; j++)
                 {
                     Collider a = cols[i], b = cols[j];
-                    if (a.gameObject == b.gameObject || a.destroyed || b.destroyed) continue;
+                    if (a.gameObject == b.gameObject || a.destroyed || b.destroyed || Body(a) == null && Body(b) == null) continue;
                     if (a.Gap(b.transform.position, b.Half) > a.Radius + b.Radius) continue;
                     var key = (a, b);
                     now.Add(key);
@@ -121,6 +121,14 @@ namespace UnityEngine
                     else if (trigger) { Engine.SendAll(a.gameObject, "OnTriggerStay", b); Engine.SendAll(b.gameObject, "OnTriggerStay", a); }
                 }
             contacts = now;
+        }
+
+        // Contacts need a Rigidbody on one side, on the collider's object or a parent.
+        static Rigidbody Body(Collider c)
+        {
+            for (Transform t = c.transform; t != null; t = t.parent)
+                foreach (var x in t.gameObject.comps) if (x is Rigidbody r) return r;
+            return null;
         }
 
         static bool InMask(Collider c, int mask) => (mask & (1 << c.gameObject.layer)) != 0;
