@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 /// <summary>C.15-20: the bag's weapon list and detail, resolve, level up, promote, fittings, enlarge.</summary>
 public class BagTests
@@ -25,17 +26,10 @@ public class BagTests
 
     static GameRun InBag(string moreScript = Replies)
     {
-        GameRun run = LoginTests.LoggedIn(Bag + moreScript);
-        run.Do("click RoleChoose onStartGame");
-        run.Until(() => Engine.ActiveScene == "MainScene" && StaticData.role_partAll.Count == 4, "MainScene and the bag");
+        GameRun run = LoginTests.InMainMenu(Bag + moreScript, () => StaticData.role_partAll.Count == 4);
         run.Do("click MainUI OnBag");
         run.Frames(0.1f);
         return run;
-    }
-
-    static string Box(int id)
-    {
-        return XmlHelper.GetInstance().ReadFile("DataTable_System_Msg")["card_" + id]["context"];
     }
 
     static byte[] Bytes(params object[] fields)

@@ -25,10 +25,7 @@ public class BattleTests
     /// </summary>
     public static GameRun InBattle(int room, string script = Battle)
     {
-        GameRun run = LoginTests.LoggedIn("1038 -> 1038 b:1 b:0\n1004 -> 1005 b:0 i:" + room + "\n" + script);
-        run.Do("click RoleChoose onStartGame");
-        run.Until(() => Engine.ActiveScene == "MainScene", "MainScene");
-        run.Frames(0.1f);
+        GameRun run = LoginTests.InMainMenu("1038 -> 1038 b:1 b:0\n1004 -> 1005 b:0 i:" + room + "\n" + script);
         run.Do("click MainUI OnSingleMode");
         run.Until(() => Engine.ActiveScene == "GameScene", "GameScene");
         return run;

@@ -5,6 +5,7 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameRun;
 
 /// <summary>B.10 and B.11: create a character, choose one and enter the game.</summary>
 public class CharacterTests
@@ -22,11 +23,6 @@ public class CharacterTests
         run.Until(() => Engine.ActiveScene == "RoleSet", "RoleSet");
         run.Frames(0.1f);
         return run;
-    }
-
-    static string Box(int id)
-    {
-        return XmlHelper.GetInstance().ReadFile("DataTable_System_Msg")["card_" + id]["context"];
     }
 
     [Fact]

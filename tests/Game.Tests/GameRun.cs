@@ -97,6 +97,18 @@ public sealed class GameRun : IDisposable
 
     public string Screen { get { return Commands.Show(); } }
 
+    /// <summary>The text of box id in DataTable_System_Msg.</summary>
+    public static string Box(int id)
+    {
+        return XmlHelper.GetInstance().ReadFile("DataTable_System_Msg")["card_" + id]["context"];
+    }
+
+    /// <summary>The live component of that type, without making one.</summary>
+    public static T Find<T>() where T : Component
+    {
+        return Engine.Live.SelectMany(o => o.GetComponents<T>()).FirstOrDefault();
+    }
+
     public void Dispose()
     {
         MNet.Get().DisConnect();

@@ -21,6 +21,16 @@ public class LoginTests
         return run;
     }
 
+    /// <summary>In the main menu, once what the script sends with the 1038 reply has arrived (ready).</summary>
+    public static GameRun InMainMenu(string script, Func<bool> ready = null)
+    {
+        GameRun run = LoggedIn(script);
+        run.Do("click RoleChoose onStartGame");
+        run.Until(() => UnityEngine.Engine.ActiveScene == "MainScene" && (ready == null || ready()), "MainScene");
+        run.Frames(0.1f);
+        return run;
+    }
+
     [Fact]
     public void LoginReachesTheCharacterChoiceWithTheServersCharacters()
     {

@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameRun;
 
 /// <summary>C.12-14 and C.25-27: the main menu, buying, back to login, matches, prepare and ready.</summary>
 public class MainMenuTests
@@ -21,22 +22,7 @@ public class MainMenuTests
 
     static GameRun InMainMenu(string moreScript = "")
     {
-        GameRun run = LoginTests.LoggedIn(Chosen + moreScript);
-        run.Do("click RoleChoose onStartGame");
-        run.Until(() => Engine.ActiveScene == "MainScene", "MainScene");
-        run.Frames(0.1f);
-        return run;
-    }
-
-    static string Box(int id)
-    {
-        return XmlHelper.GetInstance().ReadFile("DataTable_System_Msg")["card_" + id]["context"];
-    }
-
-    /// <summary>The live component of that type, without making one.</summary>
-    static T Find<T>() where T : Component
-    {
-        return Engine.Live.SelectMany(o => o.GetComponents<T>()).FirstOrDefault();
+        return LoginTests.InMainMenu(Chosen + moreScript);
     }
 
     static byte[] Bytes(params object[] fields)

@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameRun;
 
 /// <summary>C.21-24: dress, lottery, CD key and tasks, opened from the main menu.</summary>
 public class MenuPanelTests
@@ -19,26 +20,6 @@ public class MenuPanelTests
     const string Tasks = Chosen + " | 1077 b:0 b:0 b:3 s:8101 i:1 b:1 s:8102 i:1 b:0 s:8103 i:10 b:2"
         + " | 1077 b:0 b:1 b:1 s:8202 i:4 b:0 | 1077 b:0 b:2 b:2 s:8301 i:30 b:0 s:8302 i:20 b:1\n"
         + "1078 -> 1077 b:2 b:0 b:1 s:8101 i:1 b:2 | 1079 b:0 i:8101\n";
-
-    /// <summary>In the main menu once the messages sent with the 1038 reply have arrived (ready).</summary>
-    static GameRun InMainMenu(string script, Func<bool> ready = null)
-    {
-        GameRun run = LoginTests.LoggedIn(script);
-        run.Do("click RoleChoose onStartGame");
-        run.Until(() => Engine.ActiveScene == "MainScene" && (ready == null || ready()), "MainScene");
-        run.Frames(0.1f);
-        return run;
-    }
-
-    static string Box(int id)
-    {
-        return XmlHelper.GetInstance().ReadFile("DataTable_System_Msg")["card_" + id]["context"];
-    }
-
-    static T Find<T>() where T : Component
-    {
-        return Engine.Live.SelectMany(o => o.GetComponents<T>()).FirstOrDefault();
-    }
 
     /// <summary>The live object at that path, active or not; null if there is none (no blank is made).</summary>
     static GameObject At(string path)
@@ -73,7 +54,7 @@ public class MenuPanelTests
     [Fact]
     public void DressShowsTheOwnedItemsTriesOnBuysAndUsesOne()
     {
-        using (GameRun run = InMainMenu(Dress + "1019 -> 1019 b:0 b:0 i:2\n", Owned))
+        using (GameRun run = LoginTests.InMainMenu(Dress + "1019 -> 1019 b:0 b:0 i:2\n", Owned))
         {
             run.Do("click MainUI OnClick2");
             Assert.True(Find<DressUI>().GetComponent<Canvas>().enabled);
@@ -108,7 +89,7 @@ public class MenuPanelTests
     [Fact]
     public void RemovingTheDressSends4And0AndClearsBothDressSlots()
     {
-        using (GameRun run = InMainMenu(Dress, Owned))
+        using (GameRun run = LoginTests.InMainMenu(Dress, Owned))
         {
             run.Do("click MainUI OnClick2");
             run.Do("click DressUI OnRemoveDress");
@@ -135,7 +116,7 @@ public class MenuPanelTests
     [InlineData(4, 304)]
     public void ARefusedBuyShowsItsBoxAndLeavesTheItemUnowned(byte state, int box)
     {
-        using (GameRun run = InMainMenu(Dress.Replace("1020 b:0", "1020 b:" + state), Owned))
+        using (GameRun run = LoginTests.InMainMenu(Dress.Replace("1020 b:0", "1020 b:" + state), Owned))
         {
             run.Do("click MainUI OnClick2");
             Press(Shop + "3/btn_buy");
@@ -148,7 +129,7 @@ public class MenuPanelTests
     [Fact]
     public void TheLotteryShowsTheEnergyAndDrawsShowThePrizeCards()
     {
-        using (GameRun run = InMainMenu(Lottery, () => StaticData.prize_energy[2] == 120))
+        using (GameRun run = LoginTests.InMainMenu(Lottery, () => StaticData.prize_energy[2] == 120))
         {
             run.Do("click MainUI OnLottery");
             LotteryUI ui = Find<LotteryUI>();
@@ -188,7 +169,7 @@ public class MenuPanelTests
     [InlineData("1060 s:0 s:0 s:0 b:0 b:18 b:0", "OnGoldThrice", 213)]
     public void ADrawWithAFullBagOrNoDrawsLeftShowsItsBoxAndSendsNothing(string state, string draw, int box)
     {
-        using (GameRun run = InMainMenu(Chosen + " | " + state + "\n", () => StaticData.bag_capacity < 50 || StaticData.prize_times.Any(t => t > 0)))
+        using (GameRun run = LoginTests.InMainMenu(Chosen + " | " + state + "\n", () => StaticData.bag_capacity < 50 || StaticData.prize_times.Any(t => t > 0)))
         {
             run.Do("click MainUI OnLottery");
             run.Do("click LotteryUI " + draw);
@@ -204,7 +185,7 @@ public class MenuPanelTests
     [InlineData(7, 213)]
     public void ARefusedDrawShowsItsBoxAndAllowsTheNextDraw(byte state, int box)
     {
-        using (GameRun run = InMainMenu(Chosen + "\n1061 -> 1062 b:" + state + " b:0\n"))
+        using (GameRun run = LoginTests.InMainMenu(Chosen + "\n1061 -> 1062 b:" + state + " b:0\n"))
         {
             run.Do("click MainUI OnLottery");
             run.Do("click LotteryUI OnGoldOnce");
@@ -218,7 +199,7 @@ public class MenuPanelTests
     [Fact]
     public void ACdKeyTypedIntoThePanelIsSentAndItsPrizesShownAfterTheBoxOpens()
     {
-        using (GameRun run = InMainMenu(CdKey))
+        using (GameRun run = LoginTests.InMainMenu(CdKey))
         {
             for (int n = 1; n <= 2; n++)
             {
@@ -245,7 +226,7 @@ public class MenuPanelTests
     [InlineData(3, 313)]
     public void ARefusedCdKeyShowsTheDefeatedPanelOrItsToast(byte state, int box)
     {
-        using (GameRun run = InMainMenu(Chosen + "\n1083 -> 1084 b:" + state + " b:0\n"))
+        using (GameRun run = LoginTests.InMainMenu(Chosen + "\n1083 -> 1084 b:" + state + " b:0\n"))
         {
             run.Do("click RegisterEvent1 CODEClickEvent");
             run.Do("type InputField OLD");
@@ -264,7 +245,7 @@ public class MenuPanelTests
     [Fact]
     public void TasksFillTheThreeTabsAndAClaimShowsTheRewardAndRebuildsTheList()
     {
-        using (GameRun run = InMainMenu(Tasks, () => StaticData.role_taskAcv.Count == 2))
+        using (GameRun run = LoginTests.InMainMenu(Tasks, () => StaticData.role_taskAcv.Count == 2))
         {
             run.Do("click MainUI OnTask");
             Assert.True(Find<TaskUI>().GetComponent<Canvas>().enabled);
@@ -302,7 +283,7 @@ public class MenuPanelTests
     [InlineData("1077 b:3 b:0 b:1 s:8104 i:0 b:0", 1, "Play 1 match", true)]
     public void ATaskMessageInTheMenuAddsRemovesOrUpdatesTheDailyList(string message, int count, string first, bool claimable)
     {
-        using (GameRun run = InMainMenu(Tasks, () => StaticData.role_taskAcv.Count == 2))
+        using (GameRun run = LoginTests.InMainMenu(Tasks, () => StaticData.role_taskAcv.Count == 2))
         {
             run.Do("click MainUI OnTask");
             run.Server.Send(message);

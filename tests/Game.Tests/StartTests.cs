@@ -7,6 +7,7 @@ using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static GameRun;
 
 /// <summary>A.1, A.4-A.9: splash, SDK login, rejoin, heartbeat and reconnect, exit, loading, settings.</summary>
 public class StartTests
@@ -16,14 +17,9 @@ public class StartTests
     /// <summary>1002 state 2: the account is still in a running match.</summary>
     public const string Rejoin = LoginTests.Login + "1001 -> 1002 b:2 | " + LoginTests.PlayerMain + " | " + LoginTests.TwoRoles + "\n";
 
-    static string Context(int box)
-    {
-        return XmlHelper.GetInstance().ReadFile("DataTable_System_Msg")["card_" + box]["context"];
-    }
-
     static bool Shows(GameRun run, int box)
     {
-        return run.Screen.Contains(Context(box));
+        return run.Screen.Contains(Box(box));
     }
 
     /// <summary>Runs the command (if any), then frames until the condition holds, noting each scene on the way.</summary>
@@ -48,10 +44,7 @@ public class StartTests
             login.ChooseServer();
             return login;
         }
-        GameRun run = LoginTests.LoggedIn(Match);
-        run.Do("click RoleChoose onStartGame");
-        run.Until(() => Engine.ActiveScene == "MainScene", "MainScene");
-        run.Frames(0.1f);
+        GameRun run = LoginTests.InMainMenu(Match);
         if (scene == "GameScene")
         {
             run.Do("click MainUI OnSingleMode");
