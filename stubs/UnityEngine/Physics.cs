@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: plain sphere physics, layers and the navigation agent.
+// Stand-in for the Unity engine: plain sphere and capsule physics, layers and the navigation agent.
 using System;
 using System.Collections.Generic;
 using System.Linq;
