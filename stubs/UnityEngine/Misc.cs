@@ -43,7 +43,6 @@ namespace UnityEngine
             return (int)h;
         }
         public void SetBool(string name, bool value) => values[StringToHash(name)] = value;
-        public bool GetBool(string name) => values.TryGetValue(StringToHash(name), out var v) && v;
         public void SetTrigger(string name) => SetTrigger(StringToHash(name));
         public void SetTrigger(int id) => values[id] = true;
         public void ResetTrigger(string name) => values[StringToHash(name)] = false;

@@ -15,7 +15,6 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static float timeScale { get; set; } = 1;
-        public static int frameCount => Engine.frameCount;
         internal static void Advance(float dt)
         {
             unscaledDeltaTime = dt; realtimeSinceStartup += dt;
@@ -53,7 +52,6 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static bool GetMouseButton(int button) => button == 0 && touching && phase != TouchPhase.Ended;
         public static bool GetMouseButtonUp(int button) => button == 0 && mouseUp;
-        public static Vector3 mousePosition => pos;
         public static int touchCount => touching ? 1 : 0;
         public static Touch GetTouch(int index) => new Touch { position = pos, deltaPosition = delta, phase = phase };
 
