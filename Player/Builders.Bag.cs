@@ -25,7 +25,7 @@ namespace GamePlayer
                     Engine.Add<BagUI>(go, ui =>
                     {
                         // The target's four action buttons (level up, promote, resolve, fittings).
-                        ui.WpnBtnGo = System.Array.ConvertAll(Children<Transform>(go, "WpnBtnGo", 4), t => t.gameObject);
+                        ui.WpnBtnGo = Children(go, "WpnBtnGo", 4);
                         // The weapon's three part slots on the fittings panel.
                         ui.Im_WpnPartBg = Children<Image>(ui.part_panel, "Im_WpnPartBg", 3);
                         ui.Im_WpnPartIcon = Children<Image>(ui.part_panel, "Im_WpnPartIcon", 3);

@@ -113,7 +113,7 @@ namespace GamePlayer
                     ui.T_gameTime.transform.SetParent(main.transform);
                     foreach (GameObject layer in new[] { ui.reliveLayer, ui.reliveLayer2, ui.endLayer1, ui.endLayer2, ui.msgLayer })
                         layer.SetActive(false);
-                    ui.TimeNumGo = Children<Transform>(ui.reliveLayer, "TimeNum", 5).Select(t => t.gameObject).ToArray();
+                    ui.TimeNumGo = Children(ui.reliveLayer, "TimeNum", 5);
                     ui.wpnBg = Children<Image>(ui.reliveLayer, "wpnBg", 4);
                     ui.wpnIcon = ui.wpnBg.Select(bg => Child(bg.gameObject, "wpnIcon").AddComponent<Image>()).ToArray();
                     ui.wpnQuality = ui.wpnBg.Select(bg => Child(bg.gameObject, "wpnQuality").AddComponent<Image>()).ToArray();
@@ -140,7 +140,7 @@ namespace GamePlayer
                     ui.wpnBg = Children<Image>(ui.wpnLayer1, "wpnBg", 4);
                     ui.wpnIcon = ui.wpnBg.Select(bg => Child(bg.gameObject, "wpnIcon").AddComponent<Image>()).ToArray();
                     ui.wpnQuality = ui.wpnBg.Select(bg => Child(bg.gameObject, "wpnQuality").AddComponent<Image>()).ToArray();
-                    ui.cardGo = Children<Transform>(ui.cardLayer1, "cardGo", 3).Select(t => t.gameObject).ToArray();
+                    ui.cardGo = Children(ui.cardLayer1, "cardGo", 3);
                     ui.im_cardChooseIcon = Children<Image>(ui.panel2, "im_cardChooseIcon", 4);
                     ui.im_cardShow = Children<Image>(ui.cardLayer2, "im_cardShow", 4);
                     ui.rcGo = Children<Transform>(ui.panel2, "rcGo", 2);
@@ -209,13 +209,6 @@ namespace GamePlayer
             static void Trigger(GameObject go, float radius)
             {
                 Engine.Add<SphereCollider>(go, sphere => { sphere.radius = radius; sphere.isTrigger = true; });
-            }
-
-            static GameObject Child(GameObject parent, string name)
-            {
-                GameObject child = new GameObject(name);
-                child.transform.SetParent(parent.transform);
-                return child;
             }
 
             /// <summary>A private [SerializeField] value, as the scene file sets it.</summary>

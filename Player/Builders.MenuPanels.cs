@@ -96,14 +96,7 @@ namespace GamePlayer
             /// <summary>Panels name0..name(n-1) of parent; only the first is shown, as the first tab is.</summary>
             static GameObject[] Panels(GameObject parent, string name, int n)
             {
-                return Children<Transform>(parent, name, n).Select((t, i) => { t.gameObject.SetActive(i == 0); return t.gameObject; }).ToArray();
-            }
-
-            static GameObject Child(GameObject parent, string name)
-            {
-                GameObject child = new GameObject(name);
-                child.transform.SetParent(parent.transform, false);
-                return child;
+                return Children(parent, name, n).Select((go, i) => { go.SetActive(i == 0); return go; }).ToArray();
             }
 
             /// <summary>Children of a prefab, each carrying T, found by name by the code.</summary>

@@ -56,8 +56,8 @@ namespace GamePlayer
                 LoadingUI loading = Script<LoadingUI>("Canvas", ui =>
                 {
                     ui.matchCanvas = match;
-                    ui.msgGo = Children<Transform>(match.gameObject, "msgGo", 6).Select(t => t.gameObject).ToArray();
-                    ui.im_tips = Children<Transform>(ui.gameObject, "im_tip", 3).Select(t => t.gameObject).ToArray();
+                    ui.msgGo = Children(match.gameObject, "msgGo", 6);
+                    ui.im_tips = Children(ui.gameObject, "im_tip", 3);
                     ui.T_loadNum = Children<Text>(match.gameObject, "T_loadNum", 6);
                 });
                 Script<LoadingMove>("im_loading", move =>
@@ -80,9 +80,9 @@ namespace GamePlayer
                 Script<Camera>("Main Camera").tag = "MainCamera";
                 Script<RoleChoose>("MainCanvas", ui =>
                 {
-                    ui.setGo = Children<Transform>(ui.gameObject, "setGo", 16).Select(t => t.gameObject).ToArray();
+                    ui.setGo = Children(ui.gameObject, "setGo", 16);
                     ui.btn_role = Children<Button>(ui.gameObject, "btn_role", 4);
-                    ui.introGo = Children<Transform>(ui.gameObject, "introGo", 4).Select(t => t.gameObject).ToArray();
+                    ui.introGo = Children(ui.gameObject, "introGo", 4);
                 });
             });
             Engine.RegisterScene("RoleSet", () =>
@@ -90,10 +90,10 @@ namespace GamePlayer
                 Script<Camera>("Main Camera").tag = "MainCamera";
                 Script<RoleSet>("MainCanvas", ui =>
                 {
-                    ui.valueStar = Children<Transform>(ui.gameObject, "valueStar", 12).Select(t => t.gameObject).ToArray();
-                    ui.im_chooseShow = Children<Transform>(ui.gameObject, "im_chooseShow", 4).Select(t => t.gameObject).ToArray();
-                    ui.sexGo = Children<Transform>(ui.gameObject, "sexGo", 2).Select(t => t.gameObject).ToArray();
-                    ui.introGo = Children<Transform>(ui.gameObject, "introGo", 4).Select(t => t.gameObject).ToArray();
+                    ui.valueStar = Children(ui.gameObject, "valueStar", 12);
+                    ui.im_chooseShow = Children(ui.gameObject, "im_chooseShow", 4);
+                    ui.sexGo = Children(ui.gameObject, "sexGo", 2);
+                    ui.introGo = Children(ui.gameObject, "introGo", 4);
                 });
             });
         }
@@ -102,6 +102,20 @@ namespace GamePlayer
         internal static T Script<T>(string name, Action<T> setup = null) where T : Component
         {
             return Engine.Add(new GameObject(name), setup);
+        }
+
+        /// <summary>A blank child of parent, for what the code finds there by name.</summary>
+        internal static GameObject Child(GameObject parent, string name)
+        {
+            GameObject child = new GameObject(name);
+            child.transform.SetParent(parent.transform);
+            return child;
+        }
+
+        /// <summary>Children name0..name(n-1) of parent: an inspector array of objects.</summary>
+        internal static GameObject[] Children(GameObject parent, string name, int n)
+        {
+            return Children<Transform>(parent, name, n).Select(t => t.gameObject).ToArray();
         }
 
         /// <summary>Children name0..name(n-1) of parent, each carrying T: an inspector array.</summary>
