@@ -25,14 +25,15 @@ namespace GamePlayer
                     gc.move_btn = own.joyMoveStick;
                     gc.fire_btn = own.fireStick;
                     gc.rotate_btn = own.joyRotateStick;
+                    // A click on the left stick ends the move step; its TouchArea still moves the player.
+                    own.joyMoveStick.AddComponent<Button>().onClick.AddListener(gc.moveDone);
                     foreach (GameObject hidden in new[] { gc.Guidance_UI, gc.btnUI, gc.safe, gc.show_text_image_all })
                         hidden.SetActive(false);
                     // The glowing buttons that btnUIAnim finds by name.
                     foreach (string name in new[] { "btn_C_1", "btn_C_2", "btn_C_3", "btn_H_1", "btn_H_2" })
-                        new GameObject(name).transform.SetParent(canvas.transform);
+                        Child(canvas, name);
                     // The skip-a-stage button hands itself to its handler.
-                    GameObject jump = new GameObject("jump_btn");
-                    jump.transform.SetParent(canvas.transform);
+                    GameObject jump = Child(canvas, "jump_btn");
                     jump.AddComponent<Button>().onClick.AddListener(() => gc.jump_btnClickEvent(jump));
                 });
             });

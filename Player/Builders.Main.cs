@@ -28,7 +28,7 @@ namespace GamePlayer
                         ui.P_diaBuy.SetActive(false);
                         // The tutorial's glowing buttons, found by name when the menu opens in the tutorial.
                         foreach (string name in new[] { "btn_C_1", "btn_C_2", "btn_C_3", "btn_H_1", "btn_H_2" })
-                            ui.transform.FindChild("BtnGroup/" + name);
+                            Child(ui.transform.FindChild("BtnGroup").gameObject, name);
                     });
                     // The CD key panel and its box animation: MainCanvas/GameObject/exchange(/input, /defeated), /exchangeAnim.
                     Engine.Add<RegisterEvent1>(main.transform.FindChild("GameObject").gameObject, ev =>

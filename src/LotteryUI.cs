@@ -47,6 +47,7 @@ public class LotteryUI : MonoBehaviour {
 		lotteryCanvas = GetComponent<Canvas>();
         // The table has to be loaded before ReadFile can return its rows.
         XmlHelper.GetInstance().LoadFile("DataTable_Chest_Cost");
+        XmlHelper.GetInstance().LoadFile("DataTable_Weapons_Plugs");
         lotteryData = XmlHelper.GetInstance().ReadFile("DataTable_Chest_Cost");
 	}
 

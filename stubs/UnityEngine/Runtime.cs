@@ -97,6 +97,7 @@ namespace UnityEngine
                     pos = position; upPending = true; nextPhase = TouchPhase.Ended;
                     Deliver<EventSystems.IPointerUpHandler>(target, h => h.OnPointerUp(data));
                     Deliver<EventSystems.IPointerExitHandler>(target, h => h.OnPointerExit(data));
+                    Deliver<EventSystems.IPointerClickHandler>(target, h => h.OnPointerClick(data));
                     break;
                 default: Debug.LogError("Unknown pointer event: " + kind); break;
             }

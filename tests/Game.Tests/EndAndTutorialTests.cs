@@ -268,6 +268,18 @@ public class EndAndTutorialTests
     }
 
     [Fact]
+    public void AClickOnTheLeftStickEndsTheMoveStep()
+    {
+        using (GameRun run = InTutorial())
+        {
+            run.Do("click GuidanceControl btn_nextClickEvent");
+            run.Do("touch TouchArea down 5 0");
+            run.Do("touch TouchArea up 5 0");
+            Assert.Contains(Step(3), run.Screen);
+        }
+    }
+
+    [Fact]
     public void ThePracticeFightFromTheMenuSendsEnemiesThatWalkAndShootAndLeavingSends1082()
     {
         using (GameRun run = InTutorial())

@@ -14,7 +14,7 @@ public class MenuPanelTests
     const string Dress = Chosen + " | 1018 b:5 i:1 i:9 i:2 i:33 i:35\n1020 -> 1020 b:0 i:3 | 1081 i:1000 i:20 i:7\n";
     /// <summary>Silver energy full (17 draws left), gold 30/100, diamond over full (1 draw left).</summary>
     const string Energy = "1060 s:50 s:30 s:120 b:3 b:0 b:19";
-    const string Lottery = Chosen + " | " + Energy + "\n1061 -> 1062 b:0 b:3 i:101 s:500 b:1 i:201 s:20 b:1 i:1001 s:1 b:3\n";
+    const string Lottery = Chosen + " | " + Energy + "\n1061 -> 1062 b:0 b:3 i:101 s:500 b:1 i:6004 s:2 b:4 i:1001 s:1 b:3\n";
     const string CdKey = Chosen + "\n1083 -> 1084 b:0 b:2 i:201 s:100 b:1 i:1002 s:1 b:3\n";
     /// <summary>Daily 8101 done (claimable), 8102 at 1/3, 8103 claimed; growth 8202 at 4/10; achievements 8301, 8302 (claimable).</summary>
     const string Tasks = Chosen + " | 1077 b:0 b:0 b:3 s:8101 i:1 b:1 s:8102 i:1 b:0 s:8103 i:10 b:2"
@@ -156,7 +156,7 @@ public class MenuPanelTests
             Assert.False(StaticData.isShowLottery[0]);
             run.Do("click LotteryUI OnDiaOnce");
             run.Until(() => ui.prizeLayer.activeSelf, "the prizes");
-            foreach (string shown in new[] { "prizeGo0/T_prizeName: 金币", "prizeGo0/T_prizeCount: 500", "prizeGo1/T_prizeName: 钻石", "prizeGo2/T_prizeName: Hunting Bow" })
+            foreach (string shown in new[] { "prizeGo0/T_prizeName: 金币", "prizeGo0/T_prizeCount: 500", "prizeGo1/T_prizeName: Quick Grip", "prizeGo2/T_prizeName: Hunting Bow" })
                 Assert.Contains(shown, run.Screen);
         }
     }
