@@ -7,7 +7,6 @@
 // blank lines are ignored:
 //   ID -> REPLY [| REPLY ...]       when message ID arrives, send the replies in order. Several
 //                                   rules may name the same ID: all of them fire, in file order.
-//   connect -> REPLY [| REPLY ...]  sent to a connection when it opens.
 // REPLY = [after SECONDS] [all] RID field field ...
 //   after SECONDS  waits that long (after the previous reply of the same rule) before sending
 //                  this reply and the ones after it in the rule.
@@ -39,7 +38,6 @@ namespace GameServer
 
         static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
         readonly Dictionary<short, List<List<Reply>>> rules = new Dictionary<short, List<List<Reply>>>();
-        readonly List<List<Reply>> onConnect = new List<List<Reply>>();
         readonly List<Conn> conns = new List<Conn>();
         readonly List<(short Id, byte[] Payload)> received = new List<(short, byte[])>();
         readonly CancellationTokenSource cts = new CancellationTokenSource();
@@ -71,8 +69,8 @@ namespace GameServer
                 var seq = new List<Reply>();
                 foreach (string part in line.Substring(arrow + 2).Split('|'))
                     seq.Add(ParseReply(part, n + 1));
-                if (key != "connect" && !short.TryParse(key, NumberStyles.Integer, Inv, out _))
-                    throw new FormatException($"script line {n + 1}: '{key}' is neither a message id nor 'connect'");
+                if (!short.TryParse(key, NumberStyles.Integer, Inv, out _))
+                    throw new FormatException($"script line {n + 1}: '{key}' is not a message id");
                 parsed.Add((n + 1, key, seq));
             }
             listener = new TcpListener(IPAddress.Loopback, port);
@@ -83,7 +81,6 @@ namespace GameServer
                 foreach (var (line, key, seq) in parsed)
                 {
                     foreach (Reply r in seq) Pack(r, line);   // checks every value now, not at send time
-                    if (key == "connect") { onConnect.Add(seq); continue; }
                     short id = short.Parse(key, Inv);
                     if (!rules.TryGetValue(id, out var list)) rules[id] = list = new List<List<Reply>>();
                     list.Add(seq);
@@ -223,7 +220,6 @@ namespace GameServer
         {
             try
             {
-                if (!quiet) foreach (var seq in onConnect) Run(c, seq);
                 var head = new byte[4];
                 while (!c.Closed && ReadFull(c.Stream, head, 4))
                 {

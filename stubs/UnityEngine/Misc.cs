@@ -18,7 +18,6 @@ namespace UnityEngine
         public Material(Shader shader) { this.shader = shader; }
         public void SetFloat(string name, float value) => values[name] = value;
         public void SetTexture(string name, Texture value) => values[name] = value;
-        public float GetFloat(string name) => values.TryGetValue(name, out var v) && v is float f ? f : 0;
     }
 
     public static class Graphics

@@ -71,7 +71,6 @@ namespace UnityEngine
         }
 
         public T AddComponent<T>() where T : Component => (T)Engine.AddComp(this, typeof(T), null);
-        public Component AddComponent(Type t) => Engine.AddComp(this, t, null);
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type t)
         {

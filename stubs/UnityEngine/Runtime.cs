@@ -11,16 +11,15 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static float timeScale { get; set; } = 1;
         internal static void Advance(float dt)
         {
-            unscaledDeltaTime = dt; realtimeSinceStartup += dt;
+            realtimeSinceStartup += dt;
             deltaTime = dt * timeScale; time += deltaTime;
         }
-        internal static void Reset() { deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = 0; timeScale = 1; }
+        internal static void Reset() { deltaTime = time = realtimeSinceStartup = 0; timeScale = 1; }
     }
 
     public enum KeyCode
@@ -33,7 +32,6 @@ namespace UnityEngine
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
@@ -134,12 +132,12 @@ namespace UnityEngine
                 var p = line.Split('\t');
                 if (p.Length != 3) continue;
                 string key = Unescape(p[1]), v = Unescape(p[2]);
-                data[key] = p[0] == "i" ? int.Parse(v, CultureInfo.InvariantCulture) : p[0] == "f" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)v;
+                data[key] = p[0] == "i" ? int.Parse(v, CultureInfo.InvariantCulture) : (object)v;
             }
         }
         public static void Save()
         {
-            var lines = D.Select(kv => (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" + Escape(kv.Key) + "\t" +
+            var lines = D.Select(kv => (kv.Value is int ? "i" : "s") + "\t" + Escape(kv.Key) + "\t" +
                 Escape(Convert.ToString(kv.Value, CultureInfo.InvariantCulture)));
             string dir = Path.GetDirectoryName(Path.GetFullPath(path));
             Directory.CreateDirectory(dir);
@@ -159,13 +157,9 @@ namespace UnityEngine
         }
 
         public static int GetInt(string key, int defaultValue = 0) => D.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) => D.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => D.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static void SetInt(string key, int value) { D[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { D[key] = value; Save(); }
         public static void SetString(string key, string value) { D[key] = value ?? ""; Save(); }
-        public static bool HasKey(string key) => D.ContainsKey(key);
-        public static void DeleteKey(string key) { D.Remove(key); Save(); }
     }
 
     public interface ILogger { bool logEnabled { get; set; } }
@@ -179,7 +173,6 @@ namespace UnityEngine
         public static void Log(object message) => Out("", message);
         public static void LogWarning(object message) => Out("Warning: ", message);
         public static void LogError(object message) => Out("Error: ", message);
-        public static void LogException(Exception exception) => Engine.LogException(exception);
     }
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
@@ -206,7 +199,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text { get; internal set; } = "";
-        public byte[] bytes => Encoding.UTF8.GetBytes(text);
         public override string ToString() => text;
     }
 

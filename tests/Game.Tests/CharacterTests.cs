@@ -17,12 +17,7 @@ public class CharacterTests
 
     static GameRun InRoleSet(string moreScript)
     {
-        var run = new GameRun(NoRoles + moreScript);
-        run.ChooseServer();
-        run.Do("click LoginUI TouchScreen");
-        run.Until(() => Engine.ActiveScene == "RoleSet", "RoleSet");
-        run.Frames(0.1f);
-        return run;
+        return LoginTests.LoggedIn(NoRoles + moreScript, "RoleSet");
     }
 
     [Fact]
@@ -70,14 +65,9 @@ public class CharacterTests
     [InlineData(0, "Guidance")]
     public void ChoosingACharacterAndStartingEntersTheGame(byte guide, string destination)
     {
-        string script = LoginTests.Login + "1001 -> 1002 b:0 | 1003 l:10001 str:Hero str:acc1 i:1000 i:50 i:7 b:" + guide
-            + " b:1 | " + LoginTests.TwoRoles + "\n1038 -> 1038 b:1 b:0\n";
-        using (var run = new GameRun(script))
+        string script = (guide == 1 ? LoginTests.Script : LoginTests.FirstLogin) + "1038 -> 1038 b:1 b:0\n";
+        using (GameRun run = LoginTests.LoggedIn(script, "RoleChoose"))
         {
-            run.ChooseServer();
-            run.Do("click LoginUI TouchScreen");
-            run.Until(() => Engine.ActiveScene == "RoleChoose", "RoleChoose");
-            run.Frames(0.1f);
             run.Do("click RoleChoose onChoose1");
             Assert.Contains("nameText: Knight", run.Screen);
             // Knight's traits 3, 2, 2, 1 light the first n of each block of four pips.

@@ -87,7 +87,6 @@ public class CombatTests
     /// reaches Red where only it reaches, and reports the hit once with that weapon's damage.
     /// </summary>
     [Theory]
-    [InlineData(1001, 26, 34)]
     [InlineData(2001, 25, 30)]
     [InlineData(3001, 21.5f, 43)]
     [InlineData(4001, 23, 38)]

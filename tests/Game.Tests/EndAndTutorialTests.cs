@@ -12,9 +12,7 @@ public class EndAndTutorialTests
     const string Teams = "1038 -> 1043 b:1 l:20001 str:Red b:5 b:2 l:10001 str:Hero b:1 l:20002 str:Blue b:2\n";
     /// <summary>1026 [b winning group, l mvp, b n; n × (l gid, b score, b kill, b dead, b group, i exp)].</summary>
     const string TeamEnd = "1026 b:{0} l:10001 b:3 l:10001 b:5 b:3 b:1 b:1 i:300 l:20002 b:2 b:1 b:2 b:1 i:150 l:20001 b:4 b:2 b:3 b:0 i:200";
-    /// <summary>A first login: 1003 with the tutorial flag 0, then the character choice goes to the tutorial.</summary>
-    const string FirstLogin = LoginTests.Login + "1001 -> 1002 b:0 | 1003 l:10001 str:Hero str:acc1 i:1000 i:50 i:7 b:0 b:1 | "
-        + LoginTests.TwoRoles + "\n1029 -> 1029 b:0 s:150\n1038 -> 1038 b:1 b:0\n";
+    const string FirstLogin = LoginTests.FirstLogin + "1029 -> 1029 b:0 s:150\n1038 -> 1038 b:1 b:0\n";
 
     const long Me = 10001, RedGid = 20001;
 
@@ -207,11 +205,7 @@ public class EndAndTutorialTests
 
     static GameRun InTutorial()
     {
-        var run = new GameRun(FirstLogin);
-        run.ChooseServer();
-        run.Do("click LoginUI TouchScreen");
-        run.Until(() => Engine.ActiveScene == "RoleChoose", "RoleChoose");
-        run.Frames(0.1f);
+        GameRun run = LoginTests.LoggedIn(FirstLogin, "RoleChoose");
         run.Do("click RoleChoose onStartGame");
         run.Until(() => Engine.ActiveScene == "Guidance", "the tutorial");
         run.Frames(0.2f);

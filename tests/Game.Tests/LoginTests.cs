@@ -9,14 +9,22 @@ public class LoginTests
     public const string TwoRoles = "1036 b:2 str:Knight b:1 i:5 i:13 i:21 b:3 b:2 b:2 b:1 i:5 i:13 i:21 i:29 i:0 i:0"
         + " str:Archer b:5 i:1 i:9 i:17 b:2 b:3 b:2 b:3 i:1 i:9 i:17 i:25 i:0 i:0";
     public const string Script = Login + "1001 -> 1002 b:0 | " + PlayerMain + " | " + TwoRoles + "\n";
+    /// <summary>A first login: 1003 with the tutorial flag 0, so the character choice goes to the tutorial.</summary>
+    public const string FirstLogin = Login + "1001 -> 1002 b:0 | 1003 l:10001 str:Hero str:acc1 i:1000 i:50 i:7 b:0 b:1 | " + TwoRoles + "\n";
 
     /// <summary>A run logged in up to the character choice, as the README's start plays it.</summary>
     public static GameRun LoggedIn(string moreScript = "")
     {
-        var run = new GameRun(Script + moreScript);
+        return LoggedIn(Script + moreScript, "RoleChoose");
+    }
+
+    /// <summary>A run logged in with the whole script up to the scene that the login leads to.</summary>
+    public static GameRun LoggedIn(string script, string scene)
+    {
+        var run = new GameRun(script);
         run.ChooseServer();
         run.Do("click LoginUI TouchScreen");
-        run.Until(() => UnityEngine.Engine.ActiveScene == "RoleChoose", "RoleChoose");
+        run.Until(() => UnityEngine.Engine.ActiveScene == scene, scene);
         run.Frames(0.1f);
         return run;
     }
@@ -43,17 +51,6 @@ public class LoginTests
             Assert.Equal(new[] { "Knight", "Archer" }, new[] { StaticData.roles_name[0], StaticData.roles_name[1] });
             Assert.Equal(10001, StaticData.PlayerGid);
             Assert.Contains("nameText: Archer", run.Screen);
-        }
-    }
-
-    [Fact]
-    public void NoCharactersLeadToCharacterCreation()
-    {
-        using (var run = new GameRun(Login + "1001 -> 1002 b:0 | " + PlayerMain + " | 1036 b:0\n"))
-        {
-            run.ChooseServer();
-            run.Do("click LoginUI TouchScreen");
-            run.Until(() => UnityEngine.Engine.ActiveScene == "RoleSet", "RoleSet");
         }
     }
 

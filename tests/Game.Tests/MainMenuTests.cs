@@ -95,23 +95,27 @@ public class MainMenuTests
         }
     }
 
-    [Theory]
-    [InlineData("OnSingleMode", 0)]
-    [InlineData("OnCptMode2", 2)]
-    [InlineData("OnRiskMode", 3)]
-    public void AMatchCountsWhileMatchingCancelsAndStartsThroughLoadingScene(string mode, byte modeByte)
+    [Fact]
+    public void AMatchCountsWhileMatchingCancelsAndStartsThroughLoadingScene()
     {
         using (GameRun run = InMainMenu(Matching))
         {
-            run.Do("click MainUI " + mode);
-            run.Until(() => Find<MatchUI>() != null, "the matching layer");
-            Assert.Equal(new byte[] { 6, 0, (byte)'A', (byte)'r', (byte)'c', (byte)'h', (byte)'e', (byte)'r', modeByte }, run.Sent(1004).Single());
+            // Each mode button asks for its own mode.
+            foreach (string mode in new[] { "OnCptMode2", "OnRiskMode" })
+            {
+                run.Do("click MainUI " + mode);
+                run.Do("click MatchUI OnCancleMatch");
+            }
+            run.Do("click MainUI OnSingleMode");
+            run.Until(() => run.Sent(1004).Length == 3, "three matches asked for");
+            Assert.Equal(new byte[] { 2, 3, 0 }, run.Sent(1004).Select(m => m.Last()));
+            Assert.Equal(new byte[] { 6, 0, (byte)'A', (byte)'r', (byte)'c', (byte)'h', (byte)'e', (byte)'r', 0 }, run.Sent(1004).Last());
             run.Frames(2.5f);
             Assert.Contains("T_time1: >>正在匹配(2秒)<<", run.Screen);
 
             run.Do("click MatchUI OnCancleMatch");
-            run.Until(() => run.Sent(1017).Length == 1, "1017");
-            Assert.Equal(Bytes((byte)0), run.Sent(1017)[0]);
+            run.Until(() => run.Sent(1017).Length == 3, "1017");
+            Assert.Equal(Bytes((byte)0), run.Sent(1017)[2]);
             Assert.False(Find<MatchUI>().GetComponent<Canvas>().enabled);
             run.Frames(1.5f);
             Assert.Contains("(2秒)", Find<MatchUI>().transform.Find("MatchLayer/T_time1").GetComponent<Text>().text);
@@ -139,6 +143,26 @@ public class MainMenuTests
             Assert.Equal(new[] { loadType, mode, map }, new[] { StaticData.loadType, StaticData.GameChooseMode, StaticData.GameMapType });
             // 10001 is refused before the matching layer shows.
             Assert.Equal(room != 10001, Find<MatchUI>() != null);
+        }
+    }
+
+    /// <summary>A match of mode 1 (10002) or 2 (10003) loads on the loading screen's match canvas with the teams of 1043.</summary>
+    [Theory]
+    [InlineData(10002, "Archer Bob Cid Dan Eve Fay")]
+    [InlineData(10003, "Archer Dan Eve Fay")]
+    public void AMatchLoadShowsItsPlayers(int room, string shown)
+    {
+        using (GameRun run = InMainMenu("1004 -> 1005 b:3 i:" + room + Teams))
+        {
+            run.Do("click MainUI OnSingleMode");
+            run.Until(() => StaticData.group2Name[2] == "Fay", "the teams");
+            run.Server.Send("1005 b:0 i:" + room);
+            run.Until(() => Engine.ActiveScene == "LoadingScene", "LoadingScene");
+            run.Frames(0.2f);
+            LoadingUI loading = GameObject.Find("Canvas").GetComponent<LoadingUI>();
+            Assert.True(loading.matchCanvas.enabled);
+            Assert.Equal(shown, string.Join(" ", loading.msgGo.Where(g => g.activeSelf)
+                .Select(g => g.transform.FindChild("name").GetComponent<Text>().text)));
         }
     }
 

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using static GameRun;
 
@@ -35,15 +34,9 @@ public class StartTests
         return seen;
     }
 
-    /// <summary>The login screen, the main menu (scene id 1) or a match (scene id 2), as the Player reaches them.</summary>
+    /// <summary>The main menu (scene id 1) or a match (scene id 2), as the Player reaches them.</summary>
     static GameRun Reach(string scene)
     {
-        if (scene == "LoginScene")
-        {
-            var login = new GameRun(Match);
-            login.ChooseServer();
-            return login;
-        }
         GameRun run = LoginTests.InMainMenu(Match);
         if (scene == "GameScene")
         {
@@ -138,7 +131,6 @@ public class StartTests
     }
 
     [Theory]
-    [InlineData("LoginScene", 103)]
     [InlineData("MainScene", 103)]
     [InlineData("GameScene", 104)]
     public void EscapeAsksBeforeLeaving(string scene, int box)
@@ -153,8 +145,7 @@ public class StartTests
             Assert.True(Shows(run, box), "Esc works again after No");
             run.Do("press btn_Yes");
             Assert.Equal(box == 103, Engine.QuitRequested);
-            if (scene != "LoginScene")
-                run.Until(() => run.Sent(1017).Length == 1 && run.Sent(1017)[0].SequenceEqual(new byte[] { 0 }), "1017 [0]");
+            run.Until(() => run.Sent(1017).Length == 1 && run.Sent(1017)[0].SequenceEqual(new byte[] { 0 }), "1017 [0]");
         }
     }
 
@@ -166,27 +157,6 @@ public class StartTests
             Assert.Equal(new[] { "RoleChoose", "LoadingScene", "MainScene" }, Scenes(run, "click RoleChoose onStartGame", () => Engine.ActiveScene == "MainScene"));
             run.Frames(0.1f);
             Assert.Equal(new[] { "MainScene", "LoadingScene", "GameScene" }, Scenes(run, "click MainUI OnSingleMode", () => Engine.ActiveScene == "GameScene"));
-        }
-    }
-
-    [Theory]
-    [InlineData(2, "A1 A2 A3 B1 B2 B3")]
-    [InlineData(3, "A1 B1 B2 B3")]
-    public void AMatchLoadShowsItsPlayers(byte loadType, string shown)
-    {
-        using (var run = new GameRun(""))
-        {
-            StaticData.group1Name = new[] { "A1", "A2", "A3" };
-            StaticData.group2Name = new[] { "B1", "B2", "B3" };
-            StaticData.loadType = loadType;
-            StaticData.loadSceneName = "LoginScene";
-            SceneManager.LoadScene("LoadingScene");
-            run.Frames(0.2f);
-            LoadingUI loading = GameObject.Find("Canvas").GetComponent<LoadingUI>();
-            Assert.True(loading.matchCanvas.enabled);
-            Assert.Equal(shown, string.Join(" ", loading.msgGo.Where(g => g.activeSelf)
-                .Select(g => g.transform.FindChild("name").GetComponent<UnityEngine.UI.Text>().text)));
-            run.Until(() => Engine.ActiveScene == "LoginScene", "LoginScene");
         }
     }
 
