@@ -205,10 +205,8 @@ public class EndAndTutorialTests
 
     static GameRun InTutorial()
     {
-        GameRun run = LoginTests.LoggedIn(FirstLogin, "RoleChoose");
-        run.Do("click RoleChoose onStartGame");
-        run.Until(() => Engine.ActiveScene == "Guidance", "the tutorial");
-        run.Frames(0.2f);
+        GameRun run = LoginTests.Started(FirstLogin, "Guidance");
+        run.Frames(0.1f);
         return run;
     }
 

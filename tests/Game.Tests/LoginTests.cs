@@ -32,9 +32,15 @@ public class LoginTests
     /// <summary>In the main menu, once what the script sends with the 1038 reply has arrived (ready).</summary>
     public static GameRun InMainMenu(string script, Func<bool> ready = null)
     {
-        GameRun run = LoggedIn(script);
+        return Started(Script + script, "MainScene", ready);
+    }
+
+    /// <summary>Logged in with the whole script and the chosen character started, in the scene it leads to once ready.</summary>
+    public static GameRun Started(string script, string scene, Func<bool> ready = null)
+    {
+        GameRun run = LoggedIn(script, "RoleChoose");
         run.Do("click RoleChoose onStartGame");
-        run.Until(() => UnityEngine.Engine.ActiveScene == "MainScene" && (ready == null || ready()), "MainScene");
+        run.Until(() => UnityEngine.Engine.ActiveScene == scene && (ready == null || ready()), scene);
         run.Frames(0.1f);
         return run;
     }
