@@ -61,6 +61,7 @@ public class MNet
 				DisConnect();
 				return false;
 			}
+			m_Soc.EndConnect(asynConnect);
 		}
 		catch (SocketException e)
 		{
@@ -205,7 +206,6 @@ public class MNet
 			else
 			{
 				UnityEngine.Debug.LogError("wrong msgEID=" + msgEID);
-				break;
 			}
 			i += Length;
 		}

@@ -32,7 +32,6 @@ public class Msg
 	public virtual void Pack()
 	{
 		BeginPack();
-		PackHead();
 		EndPack();
 	}
 	public virtual void UnPack(Byte[] bs, int Pos, int Length)
@@ -791,7 +790,7 @@ public class MsgG2CSkinList : Msg
 	{
 		MsgG2CSkinList mm = (MsgG2CSkinList)m;
 		clothNum = mm.clothNum;
-		clothesId = mm.clothesId;
+		clothesId = (Int32[])mm.clothesId.Clone();
 	}
 	public override void UnPack(byte[] bs, int Pos, int Length)
 	{

@@ -86,6 +86,15 @@ public class MessageLayerTests : IDisposable
         Assert.Null(MNet.Get().m_Soc);
     }
 
+    [Fact]
+    public void ARefusedConnectionFails()
+    {
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        Assert.False(MNet.Get().Connect("127.0.0.1", port));
+        Assert.Null(MNet.Get().m_Soc);
+    }
+
     public void Dispose()
     {
         MNet.Get().DisConnect();
