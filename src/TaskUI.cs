@@ -628,8 +628,8 @@ public class TaskUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Server reply to a claim. Any reply clears the wait, but only state 0 shows the reward and
-    /// refreshes the lists.
+    /// Server reply to a claim. Any reply clears the wait; state 0 shows the reward and refreshes
+    /// the lists, any other state shows the error box.
     /// </summary>
     public void OnGetPrizeState(byte _state, int _id)
     {
@@ -654,6 +654,10 @@ public class TaskUI : MonoBehaviour
             UpdateTaskAcv();
             UpdateTaskDaily();
             UpdateTaskGrow();
+        }
+        else
+        {
+            MsgTipUI.instance.ShowErrorMsg(_state);
         }
     }
 

@@ -276,6 +276,29 @@ public class MenuPanelTests
         }
     }
 
+    [Fact]
+    public void AClaimedAchievementShowsTheRewardOfTheCellItLeavesAndARefusedClaimItsError()
+    {
+        using (GameRun run = LoginTests.InMainMenu(Tasks.Substring(0, Tasks.IndexOf("1078")), () => StaticData.role_taskAcv.Count == 2))
+        {
+            string acv = "TaskCanvas(Clone)/panel1/acvContent/Task_Cell";
+            run.Do("click MainUI OnTask");
+            run.Do("click TaskToggleEvent wpn_tog_Event 1");
+            run.Frames(0.3f);
+            Assert.False(At(acv + "1/T_extra").activeSelf);
+            Press(acv + "0/btn_get");
+            run.Server.Send("1077 b:2 b:2 b:1 s:8302 i:20 b:2");
+            run.Server.Send("1079 b:0 i:8302");
+            run.Until(() => TextAt(acv + "1/goal_content") == "Collect 10 fittings", "the rebuilt achievements");
+            Assert.True(At(acv + "1/T_extra").activeSelf);
+
+            Press(Day + "0/btn_get");
+            run.Server.Send("1079 b:3 i:8101");
+            run.Until(() => run.Screen.Contains(Box(101) + "3"), "the error box");
+            Assert.Equal(2, run.Sent(1078).Length);
+        }
+    }
+
     [Theory]
     [InlineData("1077 b:0 b:0 b:1 s:8105 i:1 b:1", 4, "Open 1 chest", true)]
     [InlineData("1077 b:1 b:0 b:1 s:8101", 2, "Play 3 matches", false)]
