@@ -40,7 +40,8 @@ public class TestEventTrigger: MonoBehaviour
         GameObject emptyGo = GameObject.Find("EmptyGo");
         if (emptyGo == null)
         {
-            emptyGo = new GameObject();
+            emptyGo = new GameObject("EmptyGo");
+            emptyGo.AddComponent<RectTransform>();
             emptyGo.transform.SetParent(GameObject.Find("Canvas").transform);
         }
         // The first sibling is drawn first, under later siblings, so UI drawn above it is hit
@@ -60,7 +61,7 @@ public class TestEventTrigger: MonoBehaviour
         rt.anchoredPosition = new Vector2(640f, 360f);
 
         PointerEventData e = eventData as PointerEventData;
-        string rayName = e.pointerCurrentRaycast.gameObject.name;
+        string rayName = e.pointerCurrentRaycast.gameObject == null ? "" : e.pointerCurrentRaycast.gameObject.name;
 
         Debug.Log("rayName=" + rayName);
 
