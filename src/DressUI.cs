@@ -504,8 +504,9 @@ public class DressUI : MonoBehaviour
             //-----remove btn Buy Layer
             if (allClothDic.ContainsKey(_id))
             {
-                GameObject selectGo = allClothDic[_id].transform.FindChild("btn_buy").gameObject;
-                Destroy(selectGo);
+                Transform selectTr = allClothDic[_id].transform.FindChild("btn_buy");
+                if (selectTr != null)
+                    Destroy(selectTr.gameObject);
 
                 Image imageHave = allClothDic[_id].transform.FindChild("im_haveShow").GetComponent<Image>();
                 imageHave.enabled = true;

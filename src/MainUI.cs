@@ -107,14 +107,13 @@ public class MainUI : MonoBehaviour
         {
             case 0:
                 T_prop1.text = StaticData.role_prop1.ToString();
-                //显示的天数为总天数-已过天数
-                dayNum.text = (20 - StaticData.dayNUM).ToString();
-                // The label is set before the clamp, so a value above 20 has already shown a
-                // negative count for this update.
+                // The clamp runs before the label is set, so a value above 20 shows 0.
                 if (StaticData.dayNUM >= 20)
                 {
                     StaticData.dayNUM = 20;
                 }
+                //显示的天数为总天数-已过天数
+                dayNum.text = (20 - StaticData.dayNUM).ToString();
 
                 break;
             case 1:

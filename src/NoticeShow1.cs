@@ -51,7 +51,7 @@ public class NoticeShow1 : MonoBehaviour {
                 state = 1;
             }
         }
-        else
+        else if (state == 1)
         {
             time -= Time.deltaTime;
             

@@ -7,10 +7,12 @@ public class TipEffect : MonoBehaviour {
 	
 	[HideInInspector]
 	public bool state = true;
+	IEnumerator blink;
 
 	void Start () {
 		tipImg = GetComponent<Image> ();
-		StartCoroutine (hideGo ());
+		blink = hideGo ();
+		StartCoroutine (blink);
     }
 
 	/// <summary>
@@ -26,6 +28,6 @@ public class TipEffect : MonoBehaviour {
 	public void setState(bool _state){
 		state = _state;
 		tipImg.enabled = state;
-		StopCoroutine (hideGo ());
+		StopCoroutine (blink);
     }
 }
