@@ -10,7 +10,10 @@ public class KnifeAttack : WeaponAttack {
     private float attackTime;
     private float nowAngle;
     private bool isHit;
-    private GameObject otherGo;
+    /// <summary>
+    /// Objects touched since the last Update, so every target in reach this frame is judged.
+    /// </summary>
+    private List<GameObject> otherGos = new List<GameObject>();
     public GameObject effectGo;
     private float knifeTime = 0.2f;
     private float knifeSpeed = 900;
@@ -34,14 +37,15 @@ public class KnifeAttack : WeaponAttack {
                 attackTime = 0;
                 isAttack = false;
                 isHit = false;
-                otherGo = null;
+                otherGos.Clear();
                 allGo.Clear();
                 transform.parent.gameObject.SetActive(false);
             }
 
-            // Trigger callbacks only record the touched object; damage is applied here, one target
-            // per frame.
-            if (isSendDamage && otherGo != null) {
+            // Trigger callbacks only record the touched objects; damage is applied here to each of
+            // them.
+            for (int i = 0; isSendDamage && i < otherGos.Count; i++) {
+                GameObject otherGo = otherGos[i];
                 NpcValue nv = otherGo.GetComponent<NpcValue>();
                 isHit = false;
                 if (nv != null && !nv.isDid) {
@@ -64,8 +68,8 @@ public class KnifeAttack : WeaponAttack {
                         AudioControl.GetInstance().playWhichAudio(gameObject, "att_sword");
                     }
                 }
-                otherGo = null;
             }
+            otherGos.Clear();
         } else {
             transform.localPosition = Vector3.zero;
         }
@@ -95,10 +99,10 @@ public class KnifeAttack : WeaponAttack {
             isSendDamage = true;
         }
         if (!isSendDamage) {
-            otherGo = null;
+            otherGos.Clear();
             return;
         }
-        otherGo = collider.gameObject;
+        otherGos.Add(collider.gameObject);
     }
 
     /// <summary>
@@ -114,10 +118,10 @@ public class KnifeAttack : WeaponAttack {
             isSendDamage = true;
         }
         if (!isSendDamage) {
-            otherGo = null;
+            otherGos.Clear();
             return;
         }
-        otherGo = collider.gameObject;
+        otherGos.Add(collider.gameObject);
     }
 
     private void playEffect() {

@@ -13,7 +13,10 @@ public class SpearAttack : WeaponAttack {
     public float spearSpeed = 20f;
 
     private bool isHit;
-    private GameObject otherGo;
+    /// <summary>
+    /// Objects touched since the last Update, so every target in reach this frame is judged.
+    /// </summary>
+    private List<GameObject> otherGos = new List<GameObject>();
 
     /// <summary>
     /// Npc ids hit during the current thrust, so a target is damaged once per thrust.
@@ -34,14 +37,15 @@ public class SpearAttack : WeaponAttack {
                 if (attackTime > spearTime * 2) {
                     isAttack = false;
                     isHit = false;
-                    otherGo = null;
+                    otherGos.Clear();
                     allGo.Clear();
                     transform.localPosition = Vector3.zero;
                 }
             }
 
-            // Damage is applied in Update from the last captured contact, one target per frame.
-            if (isSendDamage && otherGo != null) {
+            // Damage is applied in Update to every contact captured since the last frame.
+            for (int i = 0; isSendDamage && i < otherGos.Count; i++) {
+                GameObject otherGo = otherGos[i];
                 NpcValue nv = otherGo.GetComponent<NpcValue>();
                 isHit = false;
                 if (nv != null && !nv.isDid) {
@@ -64,8 +68,8 @@ public class SpearAttack : WeaponAttack {
                         AudioControl.GetInstance().playWhichAudio(gameObject, "att_sickle");
                     }
                 }
-                otherGo = null;
             }
+            otherGos.Clear();
         } else {
             transform.localPosition = Vector3.zero;
         }
@@ -92,10 +96,10 @@ public class SpearAttack : WeaponAttack {
             isSendDamage = true;
         }
         if (!isSendDamage) {
-            otherGo = null;
+            otherGos.Clear();
             return;
         }
-        otherGo = collider.gameObject;
+        otherGos.Add(collider.gameObject);
     }
 
     /// <summary>
@@ -110,9 +114,9 @@ public class SpearAttack : WeaponAttack {
             isSendDamage = true;
         }
         if (!isSendDamage) {
-            otherGo = null;
+            otherGos.Clear();
             return;
         }
-        otherGo = collider.gameObject;
+        otherGos.Add(collider.gameObject);
     }
 }

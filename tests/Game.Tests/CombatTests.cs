@@ -104,6 +104,23 @@ public class CombatTests
         }
     }
 
+    /// <summary>The sword's swing and the spear's thrust hit each of two enemies standing together in reach.</summary>
+    [Theory]
+    [InlineData(3001, 21.5f)]
+    [InlineData(4001, 23)]
+    public void ASwingOrThrustHitsEveryEnemyInReach(int weapon, float x)
+    {
+        string room = Room(Player(Me, "Hero", 90, 20, 1, weapon), Player(RedGid, "Red", 90, x, 0, 2001), Player(BlueGid, "Blue", 90, x, 2, 2001));
+        using (GameRun run = BattleTests.InBattle(10000, room + Echo))
+        {
+            run.Until(() => Npc(BlueGid) != null, "the players");
+            run.Do("touch btn_fire down");
+            run.Do("touch btn_fire up");
+            run.Frames(1);
+            Assert.Equal(new[] { RedGid, BlueGid }, run.Sent(1035).Select(m => BitConverter.ToInt64(m, 0)).OrderBy(g => g));
+        }
+    }
+
     [Fact]
     public void ThePistolFiresFiveShotsThenReloadsForTwoSeconds()
     {
