@@ -61,9 +61,8 @@ public class AIMove : MonoBehaviour
 
     void Update()
     {
-        // Only the x distance is checked, so a new end point is picked whenever x is within 2,
-        // whatever z is.
-        if (System.Math.Abs(transform.position.x - EndPos.x) < 2)
+        // A new end point is picked once the unit is within 2 of the current one in both x and z.
+        if (System.Math.Abs(transform.position.x - EndPos.x) < 2 && System.Math.Abs(transform.position.z - EndPos.z) < 2)
         {
             EndPos = WhichArea(transform);
         }

@@ -300,6 +300,14 @@ public class EndAndTutorialTests
             Assert.True(Vector3.Distance(from, enemy.transform.position) > 1, "the enemy walks");
             NpcValue own = Npc(Me).GetComponent<NpcValue>();
             Assert.True(own.m_RealNowHp < own.m_RealMaxHp, "the enemy's shots hit");
+            // Set down far off, level in x with its end point but far from it in z, it keeps heading there.
+            var agent = enemy.GetComponent<UnityEngine.AI.NavMeshAgent>();
+            enemy.transform.position = new Vector3(0, 1.2f, 45);
+            run.Frames(0.6f);
+            Vector3 end = agent.destination;
+            enemy.transform.position = new Vector3(end.x, 1.2f, 45);
+            run.Frames(0.6f);
+            Assert.Equal(end, agent.destination);
             Assert.Empty(run.Sent(1082));
 
             run.Do("click GameEndMng onReturn");
