@@ -318,6 +318,7 @@ public class NpcValue : MonoBehaviour
         if (isRescueState != _state)
         {
             isRescueState = _state;
+            rescueTime = 0;
             rescureBar.fillAmount = 0;
         }
     }
@@ -865,8 +866,8 @@ public class NpcValue : MonoBehaviour
 
     /// <summary>
     /// Speed combines the base curve, the flat plus aura bonus damped by 0.95^m_value2, and the
-    /// temporary speedRate multiplier, then scales by 3. The floor of 3 means slows can never drop
-    /// a fighter below walking speed.
+    /// temporary speedRate multiplier, then scales by 3. The floor of 3 comes before speedRate, so
+    /// card and aura slows stop at walking speed while the speedRate slow still applies.
     /// </summary>
     void UpdateRealSpeed(float _num)
     {
@@ -874,14 +875,14 @@ public class NpcValue : MonoBehaviour
 
         // Worked example: m_value2 = 2 gives m_moveSpeed = 1.0237. With no bonus and rate 1,
         // (1.0237 + 0) × 3 ≈ 3.07.
-        m_RealMoveSpeed = (m_moveSpeed + (m_extraSpeed + m_auraSpeed) * Mathf.Pow(0.95f, m_value2)) * 3 * speedRate;
+        m_RealMoveSpeed = (m_moveSpeed + (m_extraSpeed + m_auraSpeed) * Mathf.Pow(0.95f, m_value2)) * 3;
 
         if (StaticData.GameChooseMode == 2 && groupId == 1)
         {
             m_RealMoveSpeed = m_RealMoveSpeed * 1.2f;
         }
 
-        m_RealMoveSpeed = Mathf.Max(3, m_RealMoveSpeed);
+        m_RealMoveSpeed = Mathf.Max(3, m_RealMoveSpeed) * speedRate;
     }
 
     /// <summary>
@@ -1767,10 +1768,9 @@ public class NpcValue : MonoBehaviour
                                         {
 
                                             short val2 = short.Parse(cardData[idStr]["val2"]);
-                                            // Only attack is subtracted for enemy auras in team
-                                            // modes. Speed, defense and attack speed are still
-                                            // added, so their sign comes from the table value.
-                                            m_auraAttack -= val2;
+                                            // Enemy aura values are added as in mode 0; their
+                                            // sign comes from the table value.
+                                            m_auraAttack += val2;
 
                                         }
                                         else if (eff2 == "1005")
@@ -1797,7 +1797,7 @@ public class NpcValue : MonoBehaviour
                                         if (eff1 == "1001")
                                         {
                                             short val1 = short.Parse(cardData[idStr]["val1"]);
-                                            m_auraAttack -= val1;
+                                            m_auraAttack += val1;
 
                                         }
                                         else if (eff1 == "1005")

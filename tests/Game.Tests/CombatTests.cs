@@ -137,6 +137,29 @@ public class CombatTests
         }
     }
 
+    /// <summary>
+    /// Mode 2: Red (group 0, double attack) near the own player's enemy aura (9501, attack -5) loses
+    /// attack, and a hit (1035) slows Red to half speed for 0.5 s.
+    /// </summary>
+    [Fact]
+    public void AnEnemyAuraLowersRedsAttackAndAHitHalvesRedsSpeed()
+    {
+        using (GameRun run = BattleTests.InBattle(10003, Room(Player(Me, "Hero", 90, 20, 1, 1001), Player(RedGid, "Red", 90, 23, 0, 2001))))
+        {
+            run.Until(() => Npc(RedGid) != null, "the players");
+            NpcValue red = Npc(RedGid).GetComponent<NpcValue>();
+            float attack = red.m_RealAttack, speed = red.m_RealMoveSpeed;
+            run.Server.Send("1044 l:10001 b:1 s:9501");
+            run.Frames(1);
+            Assert.Equal(attack - 10, red.m_RealAttack);
+            run.Server.Send("1035 l:20001 s:32 l:10001");
+            run.Until(() => red.m_RealMoveSpeed < speed, "the slow");
+            Assert.Equal(speed / 2, red.m_RealMoveSpeed, 3);
+            run.Frames(0.6f);
+            Assert.Equal(speed, red.m_RealMoveSpeed);
+        }
+    }
+
     /// <summary>Mode 2, the own player in group 0: hide (skill 1) and unhide (skill 2).</summary>
     [Fact]
     public void HideTurnsTheScreenGreyAndUnhideClearsItAndStartsTheCooldown()
@@ -241,8 +264,15 @@ public class CombatTests
             run.Server.Send("1050 b:0 l:10001 s:5 l:20002");
             run.Until(() => effects.ContainsKey(Me), "rescuing");
             Assert.Equal(Me, Npc(BlueGid).GetComponent<NpcControl>().rescueGid);
+            Image bar = Npc(Me).GetComponent<NpcValue>().msgGo.transform.FindChild("RescueFill").GetComponent<Image>();
+            run.Frames(2.1f);
+            Assert.Equal(1, bar.fillAmount);
             run.Server.Send("1050 b:4 l:10001 s:5 l:20002");
             run.Until(() => !effects.ContainsKey(Me), "the rescue over");
+            // A second rescue fills the bar from empty again.
+            run.Server.Send("1050 b:0 l:10001 s:5 l:20002");
+            run.Until(() => effects.ContainsKey(Me), "rescuing again");
+            Assert.InRange(bar.fillAmount, 0, 0.5f);
         }
     }
 
