@@ -54,6 +54,10 @@ public class NpcValue : MonoBehaviour
     float m_extraSpeed;
     float m_extraASpeed;
     float m_extraDefend;
+    // Part bonuses of the weapon held, taken off again when the weapon changes.
+    float m_partDefend;
+    float m_partSpeed;
+    short m_partHp;
 
     float m_auraAttack;
     float m_auraSpeed;
@@ -665,6 +669,12 @@ public class NpcValue : MonoBehaviour
     public void ChangeWeaponData(int _id)
     {
         m_weaponId = _id;
+        UpdateRealDefind(-m_partDefend);
+        UpdateRealSpeed(-m_partSpeed);
+        UpdateRealHp((short)-m_partHp);
+        m_partDefend = 0;
+        m_partSpeed = 0;
+        m_partHp = 0;
 
         int listId = 0;
         if (m_weaponId < 10000)
@@ -678,6 +688,8 @@ public class NpcValue : MonoBehaviour
 
 
         TableValue weaponData = XmlHelper.GetInstance().ReadFile("DataTable_Weapons");
+        // Only the bag and lottery load the parts table otherwise.
+        XmlHelper.GetInstance().LoadFile("DataTable_Weapons_Plugs");
         TableValue partData = XmlHelper.GetInstance().ReadFile("DataTable_Weapons_Plugs");
 
         string idStr = MyTools.GetXmlHeadStr(listId);
@@ -719,10 +731,10 @@ public class NpcValue : MonoBehaviour
                         else if (partData[partStr]["prop_cls"] == "1002")
                         {
                             int tempDef = int.Parse(partData[partStr]["prop_value"]);
-                            // Part bonuses for defense, speed and HP go straight into the
-                            // persistent extra totals. Calling this again for the same weapon adds
-                            // them a second time.
+                            // Part bonuses for defense, speed and HP go into the extra totals and
+                            // are recorded, so the next weapon change takes them off first.
                             UpdateRealDefind(tempDef);
+                            m_partDefend += tempDef;
                         }
                         else if (partData[partStr]["prop_cls"] == "1004")
                         {
@@ -733,11 +745,13 @@ public class NpcValue : MonoBehaviour
                         {
                             float tempSpeed = float.Parse(partData[partStr]["prop_value"]);
                             UpdateRealSpeed(tempSpeed);
+                            m_partSpeed += tempSpeed;
                         }
                         else if (partData[partStr]["prop_cls"] == "1008")
                         {
                             short tempHp = short.Parse(partData[partStr]["prop_value"]);
                             UpdateRealHp(tempHp);
+                            m_partHp += tempHp;
                         }
                     }
                     else

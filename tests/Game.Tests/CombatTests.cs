@@ -326,6 +326,29 @@ public class CombatTests
         }
     }
 
+    /// <summary>Switching between owned weapons (1042) with defence parts (+3 on 20001, +8 on 20002) swaps their bonuses.</summary>
+    [Fact]
+    public void AWeaponChangeSwapsThePartBonuses()
+    {
+        string room = Room(Player(Me, "Hero", 90, 20, 1, 1001), "1055 s:10 s:2 i:20001 i:1001 b:0 b:1 b:1 i:30001 i:20002 i:3001 b:0 b:1 b:1 i:30002",
+            "1068 b:3 b:2 i:30001 i:6003 b:0 i:20001 i:30002 i:6008 b:0 i:20002");
+        using (GameRun run = BattleTests.InBattle(10000, room))
+        {
+            run.Until(() => Npc(Me) != null && StaticData.role_partAll.Count == 2, "the own player and parts");
+            NpcValue me = Npc(Me).GetComponent<NpcValue>();
+            float bare = me.m_defend;
+            var defence = new System.Collections.Generic.List<float>();
+            foreach (int weapon in new[] { 20001, 20002, 20001, 1001 })
+            {
+                run.Server.Send("1042 b:0 i:" + weapon + " l:10001");
+                run.Until(() => me.m_weaponId == weapon, "weapon " + weapon);
+                defence.Add(me.m_defend);
+            }
+            Assert.True(defence[1] > defence[0] && defence[0] > bare, "the parts' defence");
+            Assert.Equal(new[] { defence[0], bare }, new[] { defence[2], defence[3] });
+        }
+    }
+
     /// <summary>A refused card leaves the set to choose from; a second set waits until the first is answered.</summary>
     [Fact]
     public void ARefusedCardKeepsTheSetAndTheNextSetWaitsItsTurn()
