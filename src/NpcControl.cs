@@ -1135,6 +1135,7 @@ public class NpcControl : MonoBehaviour
         // The state is applied only when not already screaming.
         if (!isScreamState)
         {
+            isScreamState = true;
             npcValue.SetScreamState();
         }
     }

@@ -91,14 +91,16 @@ public class WeaponSet : MonoBehaviour {
 
     void BuildBoneInfo(Transform parent, Dictionary<string, BoneInfo> boneInfo)
     {
-        // A repeated name makes Add throw, which silently ends the recording, so bones after that
-        // point get no stored pose.
+        // A repeated name is skipped with its subtree, as in BuildBoneMap, so the pose kept is that
+        // of the bone the map holds.
         try
         {
             for (int i = 0; i < parent.childCount; ++i)
             {
                 Transform t = parent.GetChild(i);
                 if (t == null) continue;
+
+                if (boneInfo.ContainsKey(t.gameObject.name)) continue;
 
                 BoneInfo info = new BoneInfo();
                 info.pos = t.localPosition;
@@ -210,9 +212,9 @@ public class WeaponSet : MonoBehaviour {
     /// <param name="name">Name.</param>
     Transform GetBone(string name)
     {
-        // Throws KeyNotFoundException when the name is not in the bone map; the null check in
-        // SetMeshPart never sees that case.
-        return _boneMap[name].transform;
+        // A name that is not in the bone map gives null, which SetMeshPart skips.
+        GameObject bone;
+        return _boneMap.TryGetValue(name, out bone) ? bone.transform : null;
     }
 
     /// <summary>
