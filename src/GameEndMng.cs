@@ -145,7 +145,8 @@ public class GameEndMng : MonoBehaviour
         {
             PlayerPrefs.SetInt("isGuidance", 1);
             // After the match has ended, go straight to the main scene with no message. Otherwise
-            // decline respawn by sending RoomEndRelive with 0.
+            // decline respawn by sending RoomEndRelive with 0, and end the countdown so it does
+            // not respawn on its own.
             if (StaticData.isGameEndState)
             {
                 GameManager.GetInstance().ClearAll();
@@ -155,6 +156,7 @@ public class GameEndMng : MonoBehaviour
             }
             else
             {
+                CancelInvoke("ReliveTime");
                 Msg msg = SendMsgMng.Get().GetMsg((int)MsgConst.MsgIdType.RoomEndRelive);
                 msg.BeginPack();
                 msg.PackByte(0x00);

@@ -125,19 +125,24 @@ public class EndAndTutorialTests
         }
     }
 
-    /// <summary>Leaving before the end asks the server (1017 [0]); its reply 1017 [0, 0] goes to the main menu, another state stays.</summary>
+    /// <summary>
+    /// Leaving during the relive countdown, before the end, asks the server (1017 [0]) and ends the
+    /// countdown; the reply 1017 [0, 0] goes to the main menu, another state stays.
+    /// </summary>
     [Theory]
     [InlineData(0, "MainScene")]
     [InlineData(1, "GameScene")]
     public void ReturningBeforeTheEndAsksTheServerWhoseReplyLeaves(int state, string scene)
     {
-        using (GameRun run = BattleTests.InBattle(10002, BattleTests.Battle + "1017 -> 1017 b:0 b:" + state + "\n"))
+        using (GameRun run = BattleTests.InBattle(10000, BattleTests.Battle + "1017 -> 1017 b:0 b:" + state + "\n"))
         {
-            run.Until(() => Npc(Me) != null, "the own player");
+            run.Until(() => Npc(RedGid) != null, "the players");
+            Send(run, Death + "0");
+            run.Until(() => End.reliveLayer.activeSelf, "the relive countdown");
             run.Do("click GameEndMng onReturn");
             run.Until(() => run.Sent(1017).Length == 1, "1017");
+            run.Frames(6);
             Assert.Equal(new byte[] { 0 }, run.Sent(1017).Single());
-            run.Frames(3);
             Assert.Equal(scene, Engine.ActiveScene);
         }
     }
