@@ -233,6 +233,7 @@ public class HideSkillCc : MonoBehaviour {
         {
             //爆炸
             cdState = true;
+            gastState = false;
             dtTime = 15;
             stateTime = 15;
             skillState = 0;

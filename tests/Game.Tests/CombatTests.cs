@@ -181,8 +181,8 @@ public class CombatTests
             run.Do("touch btn_hide down");
             run.Do("touch btn_hide up");
             Assert.Equal(Skill(0, 2), Sent(run, 1050, 2));
+            // The effect comes within the 0.5 s cast.
             run.Server.Send("1050 b:0 l:10001 s:2 l:0");
-            run.Frames(0.6f);   // the 0.5 s cast, then its effect
             run.Server.Send("1051 l:10001 s:2 f:0 f:0 f:0");
             run.Until(() => !grey.enabled, "colour again");
             Assert.False(Npc(Me).GetComponent<NpcValue>().isHideState);
