@@ -466,10 +466,11 @@ public class ChooseSkill : MonoBehaviour
 		panel1.SetActive(true);
 		wpnLayer1.SetActive(true);
 		for (short i = 0; i < 4; i++) {
-			// Id 0 means no weapon offered, so the slot is hidden.
+			// Id 0 means no weapon offered, so the slot is hidden; a later offer shows it again.
 			if(wpnId[i]==0){
 				wpnBg[i].transform.gameObject.SetActive(false);
 			}else{
+				wpnBg[i].transform.gameObject.SetActive(true);
 				int _id = 0;
 				// Ids below 10000 are table ids; larger ones are looked up in role_weaponAll for
 				// their table id.

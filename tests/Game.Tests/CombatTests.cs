@@ -309,14 +309,19 @@ public class CombatTests
             Assert.False(Choose.cardLayer1.activeSelf);
             Assert.Equal(9004, me.npcCardList.Last());
 
-            run.Server.Send("1041 i:1001 i:2001 i:3001 i:5001");
-            run.Until(() => Choose.wpnLayer1.activeSelf, "four weapons offered");
+            run.Server.Send("1041 i:1001 i:2001 i:3001 i:0");
+            run.Until(() => Choose.wpnLayer1.activeSelf, "three weapons offered");
+            Assert.False(Choose.wpnBg[3].gameObject.activeSelf);
             run.Do("click ChooseSkill onClickWpn2");
             Assert.Equal(BitConverter.GetBytes(2001), Sent(run, 1042, 1));
             run.Server.Send("1042 b:0 i:2001 l:10001");
             run.Until(() => me.m_weaponId == 2001, "the pistol");
             Assert.Equal(2, me.m_weaponType);
             Assert.False(Choose.wpnLayer1.activeSelf);
+            // The next offer fills the empty slot.
+            run.Server.Send("1041 i:1001 i:2001 i:3001 i:5001");
+            run.Until(() => Choose.wpnLayer1.activeSelf, "four weapons offered");
+            Assert.True(Choose.wpnBg[3].gameObject.activeSelf);
 
             run.Do("click ChooseSkill OnChangeCard1");
             Assert.Equal(BitConverter.GetBytes((short)9010), Sent(run, 1047, 1));
