@@ -144,7 +144,7 @@ public class ChooseSkill : MonoBehaviour
 		Text T_name=tr.FindChild("T_name").GetComponent<Text>();
 		T_name.text = lv ["name"];
 		Text T_cost=tr.FindChild("T_cost").GetComponent<Text>();
-		T_cost.text = lv ["prop"];
+		T_cost.text = lv ["cost"];
 		Text T_intro2=tr.FindChild("T_intro2").GetComponent<Text>();
 		Text T_intro3=tr.FindChild("T_intro3").GetComponent<Text>();
 		string intro2Text=lv ["context1"];
