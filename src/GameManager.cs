@@ -1069,7 +1069,9 @@ public class GameManager {
 					Debug.LogError(_aimGid + "  is  not exist");
 				}
 				//播放 治疗技能音效
-				AudioControl.GetInstance().playWhichAudio(allNpc[_gid], "adv_skill_heal");
+				if (allNpc.ContainsKey(_gid)) {
+					AudioControl.GetInstance().playWhichAudio(allNpc[_gid], "adv_skill_heal");
+				}
 			} else {//治疗技能失败
 				if (allNpc.ContainsKey(_gid)) {
 					GameObject go = allNpc[_gid];
@@ -1096,8 +1098,10 @@ public class GameManager {
 				} else {
 					Debug.LogError(_aimGid + "  is  not exist");
 				}
-				// Played only on a successful start. The indexer throws if _gid is absent.
-				AudioControl.GetInstance().playWhichAudio(allNpc[_gid], "adv_skill_relive");
+				// Played only on a successful start, and only for a role still on the field.
+				if (allNpc.ContainsKey(_gid)) {
+					AudioControl.GetInstance().playWhichAudio(allNpc[_gid], "adv_skill_relive");
+				}
 			} else if(_state == 4) {
 				if (allNpc.ContainsKey(_gid)) {
 					GameObject go = allNpc[_gid];
