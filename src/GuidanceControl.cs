@@ -394,7 +394,7 @@ public class GuidanceControl : MonoBehaviour
                     computer.name = "computer";
                 }
                 computer.transform.localPosition = new Vector3(20, 0, 27);
-                // Only the Z position ends up frozen, as explained at locationGameObject.
+                // Its position is frozen in X, Y and Z, as set at locationGameObject.
                 locationGameObject(computer);
                 firstFire.SetActive(true);
                 player.transform.localPosition = new Vector3(20, 0, 20);
@@ -1126,8 +1126,7 @@ public class GuidanceControl : MonoBehaviour
     {
 
         // Each call builds five fresh random points, one per pickup strip matching the five bands
-        // in creatPwore, but x and z are drawn from independently chosen points, so a pickup can
-        // land at the x of one strip and the z of another.
+        // in creatPwore; each pickup takes both x and z from one randomly chosen point.
         Vector3[] vec = new Vector3[5] { new Vector3(Random.Range(15.23f, 25.3f), 0, Random.Range(16.2f, 25.2f)),
             new Vector3(Random.Range(10.8f, 26.3f), 0, Random.Range(26.3f, 29.3f)),
             new Vector3(Random.Range(10.8f, 13.7f), 0, Random.Range(13.7f, 26.3f)),
@@ -1140,18 +1139,18 @@ public class GuidanceControl : MonoBehaviour
         {
             // propIDChange keeps rising by one per pickup, so respawned ids never reuse the block
             // of ids that creatPwore handed out.
-            GameManager.GetInstance().CreateProp(propIDChange, (byte)type[UnityEngine.Random.Range(0, 11)], (byte)30, ((int)vec[UnityEngine.Random.Range(0, 5)].x), ((int)vec[UnityEngine.Random.Range(0, 5)].z));
+            int strip = UnityEngine.Random.Range(0, 5);
+            GameManager.GetInstance().CreateProp(propIDChange, (byte)type[UnityEngine.Random.Range(0, 11)], (byte)30, ((int)vec[strip].x), ((int)vec[strip].z));
             propIDChange++;
         }
     }
 
     public void locationGameObject(GameObject obj)
     {
-        // Each assignment replaces the previous one rather than combining with it, so only
-        // FreezePositionZ stays in effect.
+        // The later assignments combine with the first, so X, Y and Z are all frozen.
         obj.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionX;
-        obj.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionY;
-        obj.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionZ;
+        obj.GetComponent<Rigidbody>().constraints |= RigidbodyConstraints.FreezePositionY;
+        obj.GetComponent<Rigidbody>().constraints |= RigidbodyConstraints.FreezePositionZ;
     }
 
 }
