@@ -57,11 +57,11 @@ public class HideSkillCc : MonoBehaviour {
             }
         }
 
-        // The space bar drives only the button placed at x 375. OnTouchStart runs every frame the
-        // key is held, but it sends only while no cast is in progress.
+        // The space bar drives only the button placed at x 375. OnTouchStart runs once when the
+        // key goes down, as a touch does, and sends only while no cast is in progress.
         if (!StaticData.isWhichUWP)
         {
-            if (Input.GetKey(KeyCode.Space))
+            if (Input.GetKeyDown(KeyCode.Space))
             {
                 if (transform.localPosition.x == 375)
                 {

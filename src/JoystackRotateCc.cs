@@ -101,8 +101,7 @@ public class JoystackRotateCc : MonoBehaviour
         _drag = false;
         transform.localPosition = Origin;
         deltaPosition = Origin;
-        // Releasing ends an active attack; TouchCancle only re-centres the knob and leaves the
-        // attack state set.
+        // Releasing ends an active attack, as TouchCancle does.
         if (isAttackActice)
         {
             isAttackActice = false;
@@ -144,5 +143,13 @@ public class JoystackRotateCc : MonoBehaviour
         _drag = false;
         transform.localPosition = Origin;
         deltaPosition = Origin;
+        if (isAttackActice)
+        {
+            isAttackActice = false;
+            if (playerCc != null)
+            {
+                playerCc.SetAttackState(false);
+            }
+        }
     }
 }
