@@ -369,7 +369,7 @@ public class MainMenuManager{
         }
     }
 	public void UpdateMoneyShow(int _id){
-		if (mainUI == null) {
+		if (mainUI == null && GameObject.Find ("MainCanvas") != null) {
 			mainUI = GameObject.Find ("MainCanvas").GetComponent<MainUI> ();
 		}
 		if(mainUI != null){
@@ -677,7 +677,7 @@ public class MainMenuManager{
     /********************购买货币商品回调**********************/
     public void SetBuyState(byte _state, byte _type, short _num, byte _dayNum)
     {
-        if (mainUI == null)
+        if (mainUI == null && GameObject.Find("MainCanvas") != null)
         {
             mainUI = GameObject.Find("MainCanvas").GetComponent<MainUI>();
         }

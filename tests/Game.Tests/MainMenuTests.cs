@@ -120,9 +120,20 @@ public class MainMenuTests
             run.Frames(1.5f);
             Assert.Contains("(2秒)", Find<MatchUI>().transform.Find("MatchLayer/T_time1").GetComponent<Text>().text);
 
-            run.Server.Send("1005 b:0 i:10000");
-            run.Until(() => Engine.ActiveScene == "LoadingScene", "LoadingScene");
+            var printed = new List<string>();
+            Action<string> log = line => { lock (printed) printed.Add(line); };
+            Engine.Logged += log;
+            try
+            {
+                run.Server.Send("1005 b:0 i:10000");
+                run.Until(() => Engine.ActiveScene == "LoadingScene", "LoadingScene");
+                // A late purchase reply on the loading screen, which has no menu to show it.
+                run.Server.Send("1080 b:0 b:0 s:10 b:1");
+                run.Frames(0.3f);
+            }
+            finally { Engine.Logged -= log; }
             Assert.Equal("GameScene", StaticData.loadSceneName);
+            Assert.DoesNotContain(printed, l => l.Contains("Exception"));
         }
     }
 
