@@ -46,9 +46,8 @@ public class MsgTipUI : MonoBehaviour {
 
     void Update()
     {
-        // Keyboard shortcuts act for the last dialog id even after it is closed, as long as this
-        // object is active.
-        if (!gameObject.activeSelf) return;
+        // Keyboard shortcuts act for the dialog id only while its dialog is shown.
+        if (!msgLayer.activeSelf) return;
 
         // On this platform flag, Enter and Esc shortcuts are skipped entirely.
         if (StaticData.isWhichUWP) return;

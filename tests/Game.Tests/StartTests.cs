@@ -141,6 +141,11 @@ public class StartTests
             Assert.True(Shows(run, box), run.Screen);
             run.Do("press btn_No");
             Assert.False(Shows(run, box));
+            // Enter with the box closed does nothing (a build with the keyboard on).
+            StaticData.isWhichUWP = false;
+            run.Do("key Return");
+            run.Frames(0.3f);
+            Assert.Empty(run.Sent(1017));
             run.Do("key Escape");
             Assert.True(Shows(run, box), "Esc works again after No");
             run.Do("press btn_Yes");
