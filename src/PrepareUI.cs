@@ -136,13 +136,15 @@ public class PrepareUI : MonoBehaviour {
     }
     //init weapon list
     private void InitWpnList() {
-        for (int i = 0; i < wpnContent.childCount; i++) {
+        for (int i = wpnContent.childCount - 1; i >= 0; i--) {
             GameObject childs = wpnContent.GetChild(i).gameObject;
-            // Destroy is deferred to the end of the frame, so the old cells are still children
-            // while the new ones are added; name lookups below can match an old cell with the same
-            // name.
+            // Destroy is deferred to the end of the frame, so the old cells are taken out of the
+            // list first; else name lookups below would match an old cell with the same name.
+            childs.transform.SetParent(null);
             Destroy(childs);
         }
+        // Slots start from the saved choice below, not from an unconfirmed pick of an earlier show.
+        wpnChoose1 = wpnChoose2 = 0;
 
         for (int id = 0; id < 5; id++) {
             // Fixed ids are 1001, 2001, 3001, 4001, 5001; each is also its own icon number.
@@ -274,7 +276,7 @@ public class PrepareUI : MonoBehaviour {
     }
 
     public void OnReturn() {
-        preCanvas.enabled = false;
+        HideUI();
     }
 
     /// <summary>

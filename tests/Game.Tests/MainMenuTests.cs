@@ -197,6 +197,12 @@ public class MainMenuTests
             int role = StaticData.role_now - 1;
             Assert.Equal(new[] { 1001, 3001, 2 }, new[] { PlayerPrefs.GetInt("wpnC1" + role), PlayerPrefs.GetInt("wpnC2" + role), PlayerPrefs.GetInt("AdviceCardId" + role) });
             Assert.False(ui.im_ready[1].activeSelf);
+
+            // Shown again, the screen marks the saved weapon's new cell.
+            run.Server.Send("1048 i:1");
+            run.Until(() => ui.T_time.text == "30", "PrepareUI again");
+            run.Frames(0.1f);
+            Assert.True(ui.wpnContent.Find("Wpn_Cell1001/mark").GetComponent<Image>().enabled);
         }
     }
 
@@ -211,6 +217,15 @@ public class MainMenuTests
             run.Do("click PrepareUI OnChangeWpn1");
             run.Do("click PrepareUI OnPrepare");
             Assert.Contains(Box(303), run.Screen);
+            // A pick left by return is gone when the screen shows again, and one countdown runs.
+            run.Do("click PrepareUI OnWpnSelect 3001");
+            run.Do("click PrepareUI OnReturn");
+            run.Server.Send("1048 i:1");
+            PrepareUI ui = Find<PrepareUI>();
+            run.Until(() => ui.GetComponent<Canvas>().enabled, "PrepareUI again");
+            run.Frames(2.5f);
+            Assert.Equal("28", ui.T_time.text);
+            run.Do("click PrepareUI OnPrepare");
             run.Frames(0.5f);
             Assert.Empty(run.Sent(1049));
         }
