@@ -123,10 +123,14 @@ public class RoleChoose : MonoBehaviour
     public void onChoose1()
     {
         AudioControl.GetInstance().playWhichAudio(gameObject, "ui_button_push");
-        // Tapping the slot that is already selected does nothing but play the sound. Slot 1 has no
-        // roleNum check because Start returns early when there are no characters.
+        // Tapping the slot that is already selected does nothing but play the sound. With no
+        // characters slot 1 is empty and opens the create scene, as the other empty slots do.
         if (StaticData.role_now == 1)
         {
+        }
+        else if (roleNum < 1)
+        {
+            CreateNewRole();
         }
         else
         {

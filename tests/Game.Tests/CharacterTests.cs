@@ -93,4 +93,14 @@ public class CharacterTests
             Assert.Empty(run.Sent(1038));
         }
     }
+
+    [Fact]
+    public void WithNoCharactersTheFirstSlotOpensCharacterCreation()
+    {
+        using (var run = new GameRun("", "RoleChoose"))
+        {
+            run.Do("click RoleChoose onChoose1");
+            run.Until(() => Engine.ActiveScene == "RoleSet", "RoleSet");
+        }
+    }
 }
