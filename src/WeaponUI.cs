@@ -41,11 +41,16 @@ public class WeaponUI : MonoBehaviour
 
 
     /// <summary>
-    /// Adds 20 more instances every time it runs; nothing here clears wpnList.
+    /// Replaces the instances of an earlier run with 20 new ones.
     /// </summary>
     private void InitWpnData()
     {
         int wpnNum = 20;    //武器数据表格
+        foreach (GameObject wpnOld in wpnList)
+        {
+            Destroy(wpnOld);
+        }
+        wpnList.Clear();
 
         for (int i = 0; i < wpnNum; i++)
         {
@@ -86,7 +91,7 @@ public class WeaponUI : MonoBehaviour
         {
             chooseId = 1;
             changeChoose();
-            // Runs each time the player switches back to tab 2, so cells pile up.
+            // Runs each time the player switches back to tab 2; the cells are made anew.
             InitWpnData();
         }
     }
