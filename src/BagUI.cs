@@ -1374,10 +1374,13 @@ public class BagUI : MonoBehaviour {
             attr2.WpnGid = chooseWpnGid;
             StaticData.role_partAll.Remove(_gid);
             StaticData.role_partAll.Add(_gid, attr2);
+            // The weapon's slot holds the part now; ShowNowWeapon redraws the slots and their cache.
+            StaticData.role_weaponAll[chooseWpnGid].PartGid[choosePartsIndex - 1] = _gid;
 
       
             ShowAllPart();
                 ResetNowPart();
+            ShowNowWeapon();
             MsgTipUI.instance.ShowMsgBox(311);
         }
         else
@@ -1471,8 +1474,10 @@ public class BagUI : MonoBehaviour {
             attr2.WpnGid = 0;
             StaticData.role_partAll.Remove(chooseWpnPartGid);
             StaticData.role_partAll.Add(chooseWpnPartGid, attr2);
+            StaticData.role_weaponAll[chooseWpnGid].PartGid[chooseWpnPartIndex - 1] = 0;
             ShowAllPart();
             ResetNowPart();
+            ShowNowWeapon();
             MsgTipUI.instance.ShowMsgBox(208);
         }
         else if (_state == 1)
@@ -1488,7 +1493,9 @@ public class BagUI : MonoBehaviour {
             // A failed removal destroys the part, so it is deleted locally rather than returned to
             // the list.
             StaticData.role_partAll.Remove(chooseWpnPartGid);
+            StaticData.role_weaponAll[chooseWpnGid].PartGid[chooseWpnPartIndex - 1] = 0;
             ResetNowPart();
+            ShowNowWeapon();
             //拆卸配件失败，节点消失
             MsgTipUI.instance.ShowMsgBox(207);
         }

@@ -198,6 +198,10 @@ public class BagTests
             run.Until(() => run.Screen.Contains(Box(311)), "box 311");
             Assert.Equal(Bytes(30004, 20001, (byte)2), run.Sent(1069).Single());
             Assert.Equal(new[] { 30003 }, PartCells());
+            // The bow's two slots now hold Scope and Sharp Edge, so no part can be fitted.
+            Assert.Contains("part_panel/T_WpnPartValue1: Attack +5", run.Screen);
+            run.Do("press Part_Cell30003");
+            Assert.Null(Live("Btn_PartInlay"));
 
             run.Do("click BagUI OnWpnPart 0");
             Assert.Contains("T_NowPartName: Scope", run.Screen);
@@ -207,6 +211,7 @@ public class BagTests
             run.Until(() => run.Screen.Contains(Box(208)), "box 208");
             Assert.Equal(Bytes((byte)0, 20001, (byte)1), run.Sent(1071).Single());
             Assert.Equal(new[] { 30001, 30003 }, PartCells());
+            Assert.DoesNotContain("T_WpnPartValue0: Attack +12", run.Screen);
         }
     }
 
