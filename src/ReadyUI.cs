@@ -61,6 +61,7 @@ public class ReadyUI : MonoBehaviour {
         // number.
         if (timeNum <= 0) {
             CancelInvoke("TimePerSec");
+            isTimeState = false;
             timeNum = 0;
         }
         T_time.text = timeNum.ToString();
