@@ -1058,6 +1058,8 @@ public class GameManager {
 					GameObject go = allNpc[_gid];
 					NpcControl nc = go.GetComponent<NpcControl>();
 					nc.CancleCure();
+					//播放 治疗技能音效
+					AudioControl.GetInstance().playWhichAudio(go, "adv_skill_heal");
 				} else {
 					Debug.LogError(_gid + "  is  not exist");
 				}
@@ -1067,10 +1069,6 @@ public class GameManager {
 					aimNc.CancleCure();
 				} else {
 					Debug.LogError(_aimGid + "  is  not exist");
-				}
-				//播放 治疗技能音效
-				if (allNpc.ContainsKey(_gid)) {
-					AudioControl.GetInstance().playWhichAudio(allNpc[_gid], "adv_skill_heal");
 				}
 			} else {//治疗技能失败
 				if (allNpc.ContainsKey(_gid)) {
@@ -1088,6 +1086,8 @@ public class GameManager {
 					GameObject go = allNpc[_gid];
 					NpcControl nc = go.GetComponent<NpcControl>();
 					nc.UseRescueSkill();
+					// Played only on a successful start.
+					AudioControl.GetInstance().playWhichAudio(go, "adv_skill_relive");
 				} else {
 					Debug.LogError(_gid + "  is  not exist");
 				}
@@ -1097,10 +1097,6 @@ public class GameManager {
 					aimNc.BeRescuedState(_gid);
 				} else {
 					Debug.LogError(_aimGid + "  is  not exist");
-				}
-				// Played only on a successful start, and only for a role still on the field.
-				if (allNpc.ContainsKey(_gid)) {
-					AudioControl.GetInstance().playWhichAudio(allNpc[_gid], "adv_skill_relive");
 				}
 			} else if(_state == 4) {
 				if (allNpc.ContainsKey(_gid)) {

@@ -140,16 +140,6 @@ public class JoystackRotateCc : MonoBehaviour
     }
     public void TouchCancle()
     {
-        _drag = false;
-        transform.localPosition = Origin;
-        deltaPosition = Origin;
-        if (isAttackActice)
-        {
-            isAttackActice = false;
-            if (playerCc != null)
-            {
-                playerCc.SetAttackState(false);
-            }
-        }
+        OnRotateCancle(gameObject);
     }
 }
