@@ -118,7 +118,7 @@ public class WeaponAttack : MonoBehaviour {
             }
         } else {
             // Online, damage goes to the server as message 1035: target id, damage, attacker id.
-            Msg msg = SendMsgMng.Get().GetMsg(1035);
+            Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGDamage);
             msg.BeginPack();
             msg.PackInt64(nv.npcGid);
             msg.PackInt16(power);
