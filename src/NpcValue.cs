@@ -519,11 +519,11 @@ public class NpcValue : MonoBehaviour
             return;
         }
 
-        TableValue cardData = XmlHelper.GetInstance().ReadFile("DataTable_BaseExp");
+        TableValue expTable = XmlHelper.GetInstance().ReadFile("DataTable_BaseExp");
 
         string expStr = MyTools.GetXmlHeadStr(m_Level);
-        int nextExp = int.Parse(cardData[expStr]["NeedEXP"]);
-        int perfectExp = int.Parse(cardData[expStr]["MaxEXP"]);
+        int nextExp = int.Parse(expTable[expStr]["NeedEXP"]);
+        int perfectExp = int.Parse(expTable[expStr]["MaxEXP"]);
         // The bar shows progress past the current level's MaxEXP threshold, as a fraction of
         // NeedEXP. It is not clamped, so it can go below 0 or above 1 until the level changes.
         float percent = (m_ExpValue - perfectExp) * 1.0f / nextExp;

@@ -65,9 +65,9 @@ public class PropValue : MonoBehaviour
         }
 
       
-            TableValue TBwpn = XmlHelper.GetInstance().ReadFile("DataTable_BaseExp"); 
-            int needEXP = int.Parse(TBwpn[MyTools.GetXmlHeadStr(temp.m_Level)]["NeedEXP"]);
-            int maxEXP = int.Parse(TBwpn[MyTools.GetXmlHeadStr(temp.m_Level)]["MaxEXP"]);
+            TableValue expTable = XmlHelper.GetInstance().ReadFile("DataTable_BaseExp"); 
+            int needEXP = int.Parse(expTable[MyTools.GetXmlHeadStr(temp.m_Level)]["NeedEXP"]);
+            int maxEXP = int.Parse(expTable[MyTools.GetXmlHeadStr(temp.m_Level)]["MaxEXP"]);
 
             // A level-up happens only below level 10, and only when the experience above MaxEXP
             // equals exactly one NeedEXP. E.g. MaxEXP 100 and NeedEXP 50 level up at 150 exactly.

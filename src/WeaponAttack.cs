@@ -97,9 +97,9 @@ public class WeaponAttack : MonoBehaviour {
                         NpcValue playerValue = player.GetComponent<NpcValue>();
                         playerValue.addExp(20);
 
-                        TableValue npcTable = XmlHelper.GetInstance().ReadFile("DataTable_BaseExp");
-                        int NeedEXP= int.Parse(npcTable[MyTools.GetXmlHeadStr(playerValue.m_Level)]["NeedEXP"]);
-                        int NowMaxEXP = int.Parse(npcTable[MyTools.GetXmlHeadStr(playerValue.m_Level)]["MaxEXP"]);
+                        TableValue expTable = XmlHelper.GetInstance().ReadFile("DataTable_BaseExp");
+                        int NeedEXP= int.Parse(expTable[MyTools.GetXmlHeadStr(playerValue.m_Level)]["NeedEXP"]);
+                        int NowMaxEXP = int.Parse(expTable[MyTools.GetXmlHeadStr(playerValue.m_Level)]["MaxEXP"]);
                         // 升级
                         if (playerValue.m_Level<10&&(playerValue.m_ExpValue - NowMaxEXP) * 1f / NeedEXP == 1) {
                             GameManager.GetInstance().SetNpcStatus(playerValue.npcGid, playerValue.m_RealNowHp, playerValue.m_Level = (byte)(playerValue.m_Level + 1));
