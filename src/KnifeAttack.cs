@@ -21,7 +21,7 @@ public class KnifeAttack : WeaponAttack {
     /// <summary>
     /// Npc ids already hit this swing, so each target takes damage once per swing.
     /// </summary>
-    private List<long> allGo = new List<long>();
+    private List<long> hitGids = new List<long>();
 
     void Start() {
         effectGo.SetActive(false);
@@ -38,7 +38,7 @@ public class KnifeAttack : WeaponAttack {
                 isAttack = false;
                 isHit = false;
                 otherGos.Clear();
-                allGo.Clear();
+                hitGids.Clear();
                 transform.parent.gameObject.SetActive(false);
             }
 
@@ -59,8 +59,8 @@ public class KnifeAttack : WeaponAttack {
                         }
                     }
 
-                    if (isHit && !allGo.Contains(nv.npcGid)) {
-                        allGo.Add(nv.npcGid);
+                    if (isHit && !hitGids.Contains(nv.npcGid)) {
+                        hitGids.Add(nv.npcGid);
                         GetDamage(nv);
                         GameObject prefab = Resources.Load("Prefabs/Effect/effect_weapon_sword_002") as GameObject;
                         GameObject go = Instantiate(prefab, otherGo.transform.position + new Vector3(0f, 0.6f, 0f), Quaternion.identity);
@@ -80,7 +80,7 @@ public class KnifeAttack : WeaponAttack {
         if (!isAttack) {
             isAttack = true;
             transform.parent.gameObject.SetActive(true);
-            allGo.Clear();
+            hitGids.Clear();
             attackTime = 0;
             // Starts at -90 degrees so the 180 degree sweep is centred on the facing direction.
             nowAngle = -knifeSpeed * knifeTime / 2;

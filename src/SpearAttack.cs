@@ -21,7 +21,7 @@ public class SpearAttack : WeaponAttack {
     /// <summary>
     /// Npc ids hit during the current thrust, so a target is damaged once per thrust.
     /// </summary>
-    private List<long> allGo = new List<long>();
+    private List<long> hitGids = new List<long>();
 
     // Update is called once per frame
     void Update() {
@@ -38,7 +38,7 @@ public class SpearAttack : WeaponAttack {
                     isAttack = false;
                     isHit = false;
                     otherGos.Clear();
-                    allGo.Clear();
+                    hitGids.Clear();
                     transform.localPosition = Vector3.zero;
                 }
             }
@@ -59,8 +59,8 @@ public class SpearAttack : WeaponAttack {
                         }
                     }
 
-                    if (isHit && !allGo.Contains(nv.npcGid)) {
-                        allGo.Add(nv.npcGid);
+                    if (isHit && !hitGids.Contains(nv.npcGid)) {
+                        hitGids.Add(nv.npcGid);
                         GetDamage(nv);
                         GameObject prefab = Resources.Load("Prefabs/Effect/effect_weapon_gun_002") as GameObject;
                         GameObject go = Instantiate(prefab, otherGo.transform.position + new Vector3(0f, 0.6f, 0f), Quaternion.identity);
@@ -83,7 +83,7 @@ public class SpearAttack : WeaponAttack {
             isAttack = true;
             attackTime = 0;
             aimAngle = _angle;
-            allGo.Clear();
+            hitGids.Clear();
         }
     }
 
