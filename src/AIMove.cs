@@ -131,9 +131,8 @@ public class AIMove : MonoBehaviour
     //AI攻击
     void AIAttack(Vector3 target)
     {
-        Vector3 targ = target;
         
-        float d = Vector3.Distance(this.transform.localPosition, targ);
+        float d = Vector3.Distance(this.transform.localPosition, target);
         // A distance exactly equal to attackArea matches no attack or chase branch and falls
         // through to the return-home branch.
         if (d > attackArea && d < waringArea)
@@ -152,7 +151,7 @@ public class AIMove : MonoBehaviour
             {
                 this.transform.LookAt(player_pos);
             }
-            AttackingEvent(targ);
+            AttackingEvent(target);
         }
         else if (d <= 0)
         {//玩家死亡
@@ -194,9 +193,7 @@ public class AIMove : MonoBehaviour
     /// </summary>
     int RangeVec(int pos_min, int pos_max)
     {
-        int i = Random.Range(pos_min, pos_max);
-        i = i;
-        return i;
+        return Random.Range(pos_min, pos_max);
     }
 
     /// <summary>
