@@ -448,10 +448,9 @@ public class NpcControl : MonoBehaviour
             return;
         }
 
-        short digAngle = 0;
         // Reverses the wire angle back into yaw. Example: 330 gives 90-330 = -240, and Euler(-240)
         // faces the same way as yaw 120. Keep this in step with the conversion in Attack().
-        digAngle = (short)(90 - _angle);
+        short digAngle = (short)(90 - _angle);
         transform.localRotation = Quaternion.Euler(Vector3.up * digAngle);
         SetAnimator(2);
         if (npcValue.npcGid == StaticData.PlayerGid)
@@ -511,7 +510,7 @@ public class NpcControl : MonoBehaviour
             spearAttack.InitData(npcValue.npcGid, npcValue.groupId, npcValue.m_RealAttack, npcValue.m_value4, npcValue.m_AttackLength);
             // The speed is set so the spear covers the full attack length in spearTime. Example:
             // length 6 over 0.5 s gives 12 per second.
-            spearAttack.spearSpeed = ((float)npcValue.m_AttackLength) / spearAttack.spearTime;
+            spearAttack.spearSpeed = npcValue.m_AttackLength / spearAttack.spearTime;
             spearAttack.Attack(transform.forward);
         }
         GameManager.GetInstance().CreateBullet(3, this.transform, npcValue.m_AttackLength);
@@ -943,28 +942,28 @@ public class NpcControl : MonoBehaviour
             {
                 // Map marker kind by relation: 1 is the local player, 3 is a teammate, 2 is anyone
                 // else. In mode 0 there are no teams, so others are always 2.
-                GameManager.GetInstance().SetMapState(true, (byte)1, npcValue.npcGid, this.transform.localPosition.x, this.transform.localPosition.z);
+                GameManager.GetInstance().SetMapState(true, 1, npcValue.npcGid, this.transform.localPosition.x, this.transform.localPosition.z);
             }
             else
             {
-                GameManager.GetInstance().SetMapState(true, (byte)2, npcValue.npcGid, this.transform.localPosition.x, this.transform.localPosition.z);
+                GameManager.GetInstance().SetMapState(true, 2, npcValue.npcGid, this.transform.localPosition.x, this.transform.localPosition.z);
             }
         }
         else if (StaticData.GameChooseMode == 1 || StaticData.GameChooseMode == 2)
         {
             if (npcValue.npcGid == StaticData.PlayerGid)
             {
-                GameManager.GetInstance().SetMapState(true, (byte)1, npcValue.npcGid, this.transform.localPosition.x, this.transform.localPosition.z);
+                GameManager.GetInstance().SetMapState(true, 1, npcValue.npcGid, this.transform.localPosition.x, this.transform.localPosition.z);
             }
             else
             {
                 if (npcValue.groupId == StaticData.PlayerGroupId)
                 {
-                    GameManager.GetInstance().SetMapState(true, (byte)3, npcValue.npcGid, this.transform.localPosition.x, this.transform.localPosition.z);
+                    GameManager.GetInstance().SetMapState(true, 3, npcValue.npcGid, this.transform.localPosition.x, this.transform.localPosition.z);
                 }
                 else
                 {
-                    GameManager.GetInstance().SetMapState(true, (byte)2, npcValue.npcGid, this.transform.localPosition.x, this.transform.localPosition.z);
+                    GameManager.GetInstance().SetMapState(true, 2, npcValue.npcGid, this.transform.localPosition.x, this.transform.localPosition.z);
                 }
             }
         }

@@ -601,7 +601,7 @@ public class NpcValue : MonoBehaviour
 
                 Destroy(lifeBg[0]);
                 Destroy(lifeBg[1]);
-                GameManager.GetInstance().SetMapState(true, (byte)1, npcGid, transform.localPosition.x, transform.localPosition.z);
+                GameManager.GetInstance().SetMapState(true, 1, npcGid, transform.localPosition.x, transform.localPosition.z);
 
             }
             else
@@ -609,7 +609,7 @@ public class NpcValue : MonoBehaviour
                 ownLifeBar = lifeBar[0];
                 Destroy(lifeBg[1]);
                 Destroy(lifeBg[2]);
-                GameManager.GetInstance().SetMapState(true, (byte)2, npcGid, transform.localPosition.x, transform.localPosition.z);
+                GameManager.GetInstance().SetMapState(true, 2, npcGid, transform.localPosition.x, transform.localPosition.z);
 
             }
         }
@@ -622,7 +622,7 @@ public class NpcValue : MonoBehaviour
 
                 Destroy(lifeBg[0]);
                 Destroy(lifeBg[1]);
-                GameManager.GetInstance().SetMapState(true, (byte)1, npcGid, transform.localPosition.x, transform.localPosition.z);
+                GameManager.GetInstance().SetMapState(true, 1, npcGid, transform.localPosition.x, transform.localPosition.z);
 
             }
             else if (groupId == StaticData.PlayerGroupId)
@@ -631,7 +631,7 @@ public class NpcValue : MonoBehaviour
 
                 Destroy(lifeBg[0]);
                 Destroy(lifeBg[2]);
-                GameManager.GetInstance().SetMapState(true, (byte)3, npcGid, transform.localPosition.x, transform.localPosition.z);
+                GameManager.GetInstance().SetMapState(true, 3, npcGid, transform.localPosition.x, transform.localPosition.z);
 
             }
             else
@@ -639,7 +639,7 @@ public class NpcValue : MonoBehaviour
                 ownLifeBar = lifeBar[0];
                 Destroy(lifeBg[1]);
                 Destroy(lifeBg[2]);
-                GameManager.GetInstance().SetMapState(true, (byte)2, npcGid, transform.localPosition.x, transform.localPosition.z);
+                GameManager.GetInstance().SetMapState(true, 2, npcGid, transform.localPosition.x, transform.localPosition.z);
 
             }
         }
