@@ -72,7 +72,7 @@ public class GameNet : MonoBehaviour
         }
 
         //发送服务器，进入加载界面
-        Msg msg = SendMsgMng.Get().GetMsg(1006);
+        Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGEnterSceneOK);
         msg.BeginPack();
         msg.PackInt32(StaticData.roomId);
         msg.EndPack();
@@ -86,7 +86,7 @@ public class GameNet : MonoBehaviour
     /// </summary>
     private void RequestRank() 
     {
-        Msg msg = SendMsgMng.Get().GetMsg(1021);
+        Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGRequestGameRank);
         msg.BeginPack();
         msg.EndPack();
         msg.Send();
@@ -105,7 +105,7 @@ public class GameNet : MonoBehaviour
             return;
         }
 
-        Msg msg = SendMsgMng.Get().GetMsg(1046);
+        Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGRequestTeamInfo);
         msg.BeginPack();
         msg.EndPack();
             msg.Send();
@@ -156,7 +156,7 @@ public class GameNet : MonoBehaviour
         {
             isGameStart = true;
 
-            Msg msg = SendMsgMng.Get().GetMsg(1054);
+            Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGLoadSceneOK);
             msg.BeginPack();
             msg.EndPack();
             msg.Send();

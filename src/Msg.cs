@@ -597,7 +597,7 @@ public class MsgB2CLoginRet : Msg
 			bool ret = MNet.Get().Connect(m_GSIp, m_GSPort);
 			if (ret)
 			{
-				Msg m = SendMsgMng.Get().GetMsg(1001);
+				Msg m = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGLogin);
 				m.BeginPack();
 				m.PackString(m_PlayerAccount);
 				m.EndPack();

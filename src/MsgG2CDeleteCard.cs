@@ -381,7 +381,7 @@ public class MsgG2CMainCount : Msg {
         // after sending. State 2 clears the flag; any other value changes nothing.
         if (state == 1)
         {
-            Msg msg = SendMsgMng.Get().GetMsg(1053);
+            Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgGCMainCount);
 
             msg.BeginPack();
             msg.PackByte(3);

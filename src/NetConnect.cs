@@ -87,7 +87,7 @@ public class NetConnect : MonoBehaviour {
     //每10秒请求时间
     void CheckPer10Sec()
     {
-        Msg msg = SendMsgMng.Get().GetMsg(1029);
+        Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGCheckTime);
         msg.BeginPack();
         msg.PackByte(0);
         msg.EndPack();
@@ -129,7 +129,7 @@ public class NetConnect : MonoBehaviour {
 
     void LoginGS()
     {
-        Msg msg = SendMsgMng.Get().GetMsg(1001);
+        Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGLogin);
         msg.BeginPack();
         msg.PackString(StaticData.PlayerAccount);
         msg.EndPack();

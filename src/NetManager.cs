@@ -78,7 +78,7 @@ public class NetManager
         if (isConnect)
         {
             // Message 1 carries the device UID then the channel string, in that order.
-            Msg msg = SendMsgMng.Get().GetMsg(1);
+            Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCBLogin);
             msg.BeginPack();
             msg.PackString(StaticData.deviceUID);
             msg.PackString(StaticData.strQuDao);
@@ -136,7 +136,7 @@ public class NetManager
         }
         else if (StaticData.nowSceneId == 1)
         {
-            Msg msg = SendMsgMng.Get().GetMsg(1038);
+            Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGSelectPlayer);
             msg.BeginPack();
             msg.PackByte(StaticData.role_now);
 			msg.EndPack();
@@ -144,7 +144,7 @@ public class NetManager
         }
         else if (StaticData.nowSceneId == 2)
         {
-            Msg msg = SendMsgMng.Get().GetMsg(1038);
+            Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGSelectPlayer);
             msg.BeginPack();
             msg.PackByte(StaticData.role_now);
 			msg.EndPack();
