@@ -36,8 +36,8 @@ public class GameNet : MonoBehaviour
         if (StaticData.GameMapType == 0)
         {
             //创建巨岩竞技场地图
-            GameObject obj2 = Resources.Load("Prefabs/NewMap1") as GameObject;
-            GameObject map = (GameObject.Instantiate(obj2, new Vector3(20f, 0f, 20f), Quaternion.identity) as GameObject);
+            GameObject mapPrefab = Resources.Load("Prefabs/NewMap1") as GameObject;
+            GameObject map = (GameObject.Instantiate(mapPrefab, new Vector3(20f, 0f, 20f), Quaternion.identity) as GameObject);
             map.name = "MapModel";
 
             // In mode 0 this returns at once, so message 1054 is never sent in that mode.
@@ -46,8 +46,8 @@ public class GameNet : MonoBehaviour
         else if (StaticData.GameMapType == 1)
         {
             //创建冰雪寒夜地图
-            GameObject obj1 = Resources.Load("Prefabs/NewMap2") as GameObject;
-            GameObject map = (GameObject.Instantiate(obj1, new Vector3(20f, 0f, 20f), Quaternion.identity) as GameObject);
+            GameObject mapPrefab = Resources.Load("Prefabs/NewMap2") as GameObject;
+            GameObject map = (GameObject.Instantiate(mapPrefab, new Vector3(20f, 0f, 20f), Quaternion.identity) as GameObject);
             map.name = "MapModel";
 
             SetMapState();
