@@ -706,11 +706,11 @@ public class MsgG2CFittings : Msg {
                     Debug.LogError("state=" + state + fittingGid[i] + "  cunzai");
                     continue;
                 }
-                PartAttrubute table = new PartAttrubute();
-                table.ListId = fittingLid[i];
-                table.Level = fittingLevel[i];
-                table.WpnGid = wpnGid[i];
-                StaticData.role_partAll.Add(fittingGid[i], table);
+                PartAttrubute part = new PartAttrubute();
+                part.ListId = fittingLid[i];
+                part.Level = fittingLevel[i];
+                part.WpnGid = wpnGid[i];
+                StaticData.role_partAll.Add(fittingGid[i], part);
             }
         }
         else if (state == 1)
@@ -737,11 +737,11 @@ public class MsgG2CFittings : Msg {
                     // The entry is removed and then added again with the new level, list id and
                     // weapon link.
                     StaticData.role_partAll.Remove(fittingGid[i]);
-                    PartAttrubute table = new PartAttrubute();
-                    table.ListId = fittingLid[i];
-                    table.Level = fittingLevel[i];
-                    table.WpnGid = wpnGid[i];
-                    StaticData.role_partAll.Add(fittingGid[i], table);
+                    PartAttrubute part = new PartAttrubute();
+                    part.ListId = fittingLid[i];
+                    part.Level = fittingLevel[i];
+                    part.WpnGid = wpnGid[i];
+                    StaticData.role_partAll.Add(fittingGid[i], part);
                 }
                 else
                 {
@@ -756,11 +756,11 @@ public class MsgG2CFittings : Msg {
             StaticData.role_partAll.Clear();
             for (int i = 0; i < fittingNum; i++)
             {
-                PartAttrubute table = new PartAttrubute();
-                table.ListId = fittingLid[i];
-                table.Level = fittingLevel[i];
-                table.WpnGid = wpnGid[i];
-                StaticData.role_partAll.Add(fittingGid[i], table);
+                PartAttrubute part = new PartAttrubute();
+                part.ListId = fittingLid[i];
+                part.Level = fittingLevel[i];
+                part.WpnGid = wpnGid[i];
+                StaticData.role_partAll.Add(fittingGid[i], part);
             }
         }
     }
