@@ -104,7 +104,7 @@ public class MsgG2CTask : Msg
                         task.State = taskState[i];
                         // Dictionary.Add throws if the id is already present, so an add for an
                         // existing task stops the loop and skips the menu refresh below.
-                        StaticData.role_taskDaliy.Add((int)taskId[i], task);
+                        StaticData.role_taskDaliy.Add(taskId[i], task);
 
                     }
                 }
@@ -115,7 +115,7 @@ public class MsgG2CTask : Msg
                         TaskAttrubute task = new TaskAttrubute();
                         task.EndNum = taskAimNum[i];
                         task.State = taskState[i];
-                        StaticData.role_taskGrow.Add((int)taskId[i], task);
+                        StaticData.role_taskGrow.Add(taskId[i], task);
 
                     }
                 }
@@ -126,7 +126,7 @@ public class MsgG2CTask : Msg
                         TaskAttrubute task = new TaskAttrubute();
                         task.EndNum = taskAimNum[i];
                         task.State = taskState[i];
-                        StaticData.role_taskAcv.Add((int)taskId[i], task);
+                        StaticData.role_taskAcv.Add(taskId[i], task);
 
                     }
                 }
@@ -172,11 +172,11 @@ public class MsgG2CTask : Msg
                     {
                         // Remove then Add makes this an upsert: a task that was not yet present is
                         // simply inserted.
-                        StaticData.role_taskDaliy.Remove((int)taskId[i]);
+                        StaticData.role_taskDaliy.Remove(taskId[i]);
                         TaskAttrubute task = new TaskAttrubute();
                         task.EndNum = taskAimNum[i];
                         task.State = taskState[i];
-                        StaticData.role_taskDaliy.Add((int)taskId[i], task);
+                        StaticData.role_taskDaliy.Add(taskId[i], task);
                         // State 1 turns on the task notification on the main menu; other states
                         // never turn it off here.
                         if (taskState[i] == 1)
@@ -192,7 +192,7 @@ public class MsgG2CTask : Msg
                 {
                     for (int i = 0; i < taskNum; i++)
                     {
-                        StaticData.role_taskGrow.Remove((int)taskId[i]);
+                        StaticData.role_taskGrow.Remove(taskId[i]);
                         // A growth task reported in state 2 is dropped rather than stored, unlike
                         // daily and achievement tasks.
                         if (taskState[i] != 2)
@@ -200,7 +200,7 @@ public class MsgG2CTask : Msg
                             TaskAttrubute task = new TaskAttrubute();
                             task.EndNum = taskAimNum[i];
                             task.State = taskState[i];
-                            StaticData.role_taskGrow.Add((int)taskId[i], task);
+                            StaticData.role_taskGrow.Add(taskId[i], task);
                         }
                         if (taskState[i] == 1)
                         {
@@ -214,11 +214,11 @@ public class MsgG2CTask : Msg
                 {
                     for (int i = 0; i < taskNum; i++)
                     {
-                        StaticData.role_taskAcv.Remove((int)taskId[i]);
+                        StaticData.role_taskAcv.Remove(taskId[i]);
                         TaskAttrubute task = new TaskAttrubute();
                         task.EndNum = taskAimNum[i];
                         task.State = taskState[i];
-                        StaticData.role_taskAcv.Add((int)taskId[i], task);
+                        StaticData.role_taskAcv.Add(taskId[i], task);
                         if (taskState[i] == 1)
                         {
                             MainMenuManager.GetInstance().IsShowTask = true;
@@ -242,7 +242,7 @@ public class MsgG2CTask : Msg
                         TaskAttrubute task = new TaskAttrubute();
                         task.EndNum = taskAimNum[i];
                         task.State = taskState[i];
-                        StaticData.role_taskDaliy.Add((int)taskId[i], task);
+                        StaticData.role_taskDaliy.Add(taskId[i], task);
                         if (taskState[i] == 1)
                         {
                             MainMenuManager.GetInstance().IsShowTask = true;
@@ -259,7 +259,7 @@ public class MsgG2CTask : Msg
                         TaskAttrubute task = new TaskAttrubute();
                         task.EndNum = taskAimNum[i];
                         task.State = taskState[i];
-                        StaticData.role_taskGrow.Add((int)taskId[i], task);
+                        StaticData.role_taskGrow.Add(taskId[i], task);
                         if (taskState[i] == 1)
                         {
                             MainMenuManager.GetInstance().IsShowTask = true;
@@ -277,7 +277,7 @@ public class MsgG2CTask : Msg
                         TaskAttrubute task = new TaskAttrubute();
                         task.EndNum = taskAimNum[i];
                         task.State = taskState[i];
-                        StaticData.role_taskAcv.Add((int)taskId[i], task);
+                        StaticData.role_taskAcv.Add(taskId[i], task);
                         if (taskState[i] == 1)
                         {
                             MainMenuManager.GetInstance().IsShowTask = true;
