@@ -72,8 +72,7 @@ public class Msg
 
 	public void PackString(String s)
 	{
-		Int16 l = MNet.PackString(s);
-		m_Length += l;
+		m_Length += MNet.PackString(s);
 	}
 
 

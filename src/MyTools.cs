@@ -22,7 +22,6 @@ public class MyTools
     /// </summary>
     public static string GetXmlHeadStr(int _num)
     {
-        string appendstr = StaticData.XmlHeadStr + _num.ToString();
-        return appendstr;
+        return StaticData.XmlHeadStr + _num.ToString();
     }
 }
