@@ -184,9 +184,9 @@ public class MsgG2CResolveWeapon : Msg {
 public class MsgG2CMaterial : Msg
 {
 	public int materialNum;
-	public short base1;
-	public short base2;
-	public short base3;
+	public short baseSilver;
+	public short baseGold;
+	public short baseDiamond;
 
 	public MsgG2CMaterial()
 	{
@@ -199,9 +199,9 @@ public class MsgG2CMaterial : Msg
         MsgG2CMaterial msg = (MsgG2CMaterial)m;
 
 		this.materialNum = msg.materialNum;
-		this.base1 = msg.base1;
-		this.base2 = msg.base2;
-		this.base3 = msg.base3;
+		this.baseSilver = msg.baseSilver;
+		this.baseGold = msg.baseGold;
+		this.baseDiamond = msg.baseDiamond;
 	}
 	
 	public override void UnPack(byte[] bs, int Pos, int Length)
@@ -213,9 +213,9 @@ public class MsgG2CMaterial : Msg
 		// The order is Int32 then three Int16s, which map to silver, gold and diamond in that
 		// order.
 		this.materialNum = UnPackInt32();
-		this.base1 = UnPackInt16();
-		this.base2 = UnPackInt16();
-		this.base3 = UnPackInt16();
+		this.baseSilver = UnPackInt16();
+		this.baseGold = UnPackInt16();
+		this.baseDiamond = UnPackInt16();
 
 		EndUnPack();
 	}
@@ -225,9 +225,9 @@ public class MsgG2CMaterial : Msg
 		base.Excute();
 
 		StaticData.materialNum = materialNum;
-		StaticData.base_silver = base1;
-		StaticData.base_gold = base2;
-		StaticData.base_diamond = base3;
+		StaticData.base_silver = baseSilver;
+		StaticData.base_gold = baseGold;
+		StaticData.base_diamond = baseDiamond;
 	}
 }
 
