@@ -80,11 +80,11 @@ public class XmlHelper
         XElement plist = doc.Element("plist");
         // Each plist child becomes a row named by its tag, each grandchild a column of tag to
         // text.
-        foreach (XElement a in plist.Elements())
+        foreach (XElement row in plist.Elements())
         {
             LineValue line = new LineValue();
             //读行
-            IEnumerable<XElement> eles = a.Elements();
+            IEnumerable<XElement> eles = row.Elements();
             foreach (XElement ele in eles)
             {
                 //读列
@@ -92,7 +92,7 @@ public class XmlHelper
             }
 
             //加入表
-            table.AddLine(a.Name.ToString(), line);
+            table.AddLine(row.Name.ToString(), line);
         }
 
         // Only reached after LoadFile found no entry and created tableDict, so Add never meets a
