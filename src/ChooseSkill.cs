@@ -177,7 +177,7 @@ public class ChooseSkill : MonoBehaviour
 			return;
 		}
 		isWaitAdd = true;
-		Msg msg = SendMsgMng.Get ().GetMsg (1034);
+		Msg msg = SendMsgMng.Get ().GetMsg ((int)MsgType.TypeMsgCGSkillSelect);
 		msg.BeginPack ();
 		msg.PackInt16 ((short)_id);
 		msg.EndPack ();
@@ -265,7 +265,7 @@ public class ChooseSkill : MonoBehaviour
 			if (isWaitAdd)
 				return;
 			isWaitAdd = true;
-			Msg msg = SendMsgMng.Get ().GetMsg (1034);
+			Msg msg = SendMsgMng.Get ().GetMsg ((int)MsgType.TypeMsgCGSkillSelect);
 			msg.BeginPack ();
 			msg.PackInt16 (randList [0]);
 			msg.EndPack ();
@@ -285,7 +285,7 @@ public class ChooseSkill : MonoBehaviour
 			if(isWaitAdd)
 				return;
 			isWaitAdd=true;
-			Msg msg = SendMsgMng.Get().GetMsg(1034);
+			Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGSkillSelect);
 			msg.BeginPack ();
 			msg.PackInt16 ((short)randList[1]);
 			msg.EndPack ();
@@ -305,7 +305,7 @@ public class ChooseSkill : MonoBehaviour
 			if(isWaitAdd)
 				return;
 			isWaitAdd=true;
-			Msg msg = SendMsgMng.Get().GetMsg(1034);
+			Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGSkillSelect);
 			msg.BeginPack ();
 			msg.PackInt16 (randList [2]);
 			msg.EndPack ();
@@ -501,7 +501,7 @@ public class ChooseSkill : MonoBehaviour
 			GuidanceControl.GetInstance().cricleLength();
 			
 		}else{
-			Msg msg = SendMsgMng.Get ().GetMsg (1042);
+			Msg msg = SendMsgMng.Get ().GetMsg ((int)MsgConst.MsgIdType.ChangeEquipments);
 			msg.BeginPack ();
 			msg.PackInt32 (wpnId[0]);
 			msg.EndPack ();
@@ -521,7 +521,7 @@ public class ChooseSkill : MonoBehaviour
 			GuidanceControl.GetInstance().cricleLength();
 			
 		}else{
-			Msg msg = SendMsgMng.Get ().GetMsg (1042);
+			Msg msg = SendMsgMng.Get ().GetMsg ((int)MsgConst.MsgIdType.ChangeEquipments);
 			msg.BeginPack ();
 			msg.PackInt32 (wpnId[1]);
 			msg.EndPack ();
@@ -541,7 +541,7 @@ public class ChooseSkill : MonoBehaviour
 			GuidanceControl.GetInstance().cricleLength();
 			
 		}else{
-			Msg msg = SendMsgMng.Get ().GetMsg (1042);
+			Msg msg = SendMsgMng.Get ().GetMsg ((int)MsgConst.MsgIdType.ChangeEquipments);
 			msg.BeginPack ();
 			msg.PackInt32 (wpnId[2]);
 			msg.EndPack ();
@@ -561,7 +561,7 @@ public class ChooseSkill : MonoBehaviour
 			GuidanceControl.GetInstance().cricleLength();
 			
 		}else{
-			Msg msg = SendMsgMng.Get ().GetMsg (1042);
+			Msg msg = SendMsgMng.Get ().GetMsg ((int)MsgConst.MsgIdType.ChangeEquipments);
 			msg.BeginPack ();
 			msg.PackInt32 (wpnId[3]);
 			msg.EndPack ();
@@ -598,7 +598,7 @@ public class ChooseSkill : MonoBehaviour
 		// Asks the server to remove the card in this slot, only if the slot is filled.
 		if (cardList.Count > 0) {
 			isWaitDelete=true;
-			Msg msg = SendMsgMng.Get ().GetMsg (1047);
+			Msg msg = SendMsgMng.Get ().GetMsg ((int)MsgType.TypeMsgCGDeleteCard);
 			msg.BeginPack ();
 			msg.PackInt16 (cardList [0]);
 			msg.EndPack ();
@@ -611,7 +611,7 @@ public class ChooseSkill : MonoBehaviour
 			return;
 		if (cardList.Count > 1) {
 			isWaitDelete=true;
-			Msg msg = SendMsgMng.Get ().GetMsg (1047);
+			Msg msg = SendMsgMng.Get ().GetMsg ((int)MsgType.TypeMsgCGDeleteCard);
 			msg.BeginPack ();
 			msg.PackInt16 (cardList [1]);
 			msg.EndPack ();
@@ -624,7 +624,7 @@ public class ChooseSkill : MonoBehaviour
 			return;
 		if (cardList.Count > 2) {
 			isWaitDelete=true;
-			Msg msg = SendMsgMng.Get ().GetMsg (1047);
+			Msg msg = SendMsgMng.Get ().GetMsg ((int)MsgType.TypeMsgCGDeleteCard);
 			msg.BeginPack ();
 			msg.PackInt16 (cardList [2]);
 			msg.EndPack ();
@@ -638,7 +638,7 @@ public class ChooseSkill : MonoBehaviour
 			return;
 		if (cardList.Count > 3) {
 			isWaitDelete=true;
-			Msg msg = SendMsgMng.Get ().GetMsg (1047);
+			Msg msg = SendMsgMng.Get ().GetMsg ((int)MsgType.TypeMsgCGDeleteCard);
 			msg.BeginPack ();
 			msg.PackInt16 (cardList [3]);
 			msg.EndPack ();
@@ -694,7 +694,7 @@ public class ChooseSkill : MonoBehaviour
 			if (isWaitAdd || isWaitDelete)
 				return;
 			isWaitAdd = true;
-			Msg msg = SendMsgMng.Get ().GetMsg (1034);
+			Msg msg = SendMsgMng.Get ().GetMsg ((int)MsgType.TypeMsgCGSkillSelect);
 			msg.BeginPack ();
 			msg.PackInt16 ((short)rcCardId [0]);
 			msg.EndPack ();
@@ -707,7 +707,7 @@ public class ChooseSkill : MonoBehaviour
 			if (isWaitAdd || isWaitDelete)
 				return;
 			isWaitAdd = true;
-			Msg msg = SendMsgMng.Get ().GetMsg (1034);
+			Msg msg = SendMsgMng.Get ().GetMsg ((int)MsgType.TypeMsgCGSkillSelect);
 			msg.BeginPack ();
 			msg.PackInt16 ((short)rcCardId [1]);
 			msg.EndPack ();

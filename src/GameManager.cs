@@ -943,7 +943,7 @@ public class GameManager {
 	public void EnterReady() {
 		GetInstance().ClearAll();
 		// Message 1038 carries the chosen role as one byte.
-		Msg msg = SendMsgMng.Get().GetMsg(1038);
+		Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGSelectPlayer);
 		msg.BeginPack();
 		msg.PackByte(StaticData.role_now);
 		msg.EndPack();
@@ -1162,7 +1162,7 @@ public class GameManager {
 				}
 			}
 		}
-		Msg msg = SendMsgMng.Get().GetMsg(1051);
+		Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGSkillEffect);
 		msg.BeginPack();
 		msg.PackInt16(3);
 		msg.PackFloat(end.x);

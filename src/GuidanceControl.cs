@@ -322,7 +322,7 @@ public class GuidanceControl : MonoBehaviour
         SceneManager.LoadScene("LoadingScene");
         // The skip message is sent after LoadScene is requested. The scene change takes effect at
         // the end of the frame, so this code still runs.
-        Msg skipMsg = SendMsgMng.Get().GetMsg(1082);
+        Msg skipMsg = SendMsgMng.Get().GetMsg((int)MsgConst.MsgIdType.RoomEndExit);
         skipMsg.BeginPack();
         skipMsg.PackByte(1);
         skipMsg.EndPack();

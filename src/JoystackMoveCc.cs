@@ -67,7 +67,7 @@ public class JoystackMoveCc : MonoBehaviour
                     // e.g. angle 90 adds (0, 0.9).
                     sendPos = playerCc.GetPos()
                         + new Vector2(Mathf.Cos(angle * Mathf.Deg2Rad), Mathf.Sin(angle * Mathf.Deg2Rad)) * 0.9f;
-                    Msg m_msg = SendMsgMng.Get().GetMsg(1010);
+                    Msg m_msg = SendMsgMng.Get().GetMsg((int)PT.SEND_MOVE);
                     m_msg.BeginPack();
                     m_msg.PackFloat((float)sendPos.x);
                     m_msg.PackFloat((float)sendPos.y);
@@ -85,7 +85,7 @@ public class JoystackMoveCc : MonoBehaviour
             {
                 playerCc.stopMove();
                 sendPos = playerCc.GetPos();
-                Msg m_msg = SendMsgMng.Get().GetMsg(1010);
+                Msg m_msg = SendMsgMng.Get().GetMsg((int)PT.SEND_MOVE);
                 m_msg.BeginPack();
                 m_msg.PackFloat((float)sendPos.x);
                 m_msg.PackFloat((float)sendPos.y);

@@ -89,7 +89,7 @@ public class JoystackTouchCc : MonoBehaviour
                         moveTime = 0;
                         sendPos = playerCc.GetPos()
                             + new Vector2(Mathf.Cos(angle), Mathf.Sin(angle)) * 0.9f;
-                        Msg m_msg = SendMsgMng.Get().GetMsg(1010);
+                        Msg m_msg = SendMsgMng.Get().GetMsg((int)PT.SEND_MOVE);
                         m_msg.BeginPack();
                         m_msg.PackFloat((float)sendPos.x);
                         m_msg.PackFloat((float)sendPos.y);
@@ -106,7 +106,7 @@ public class JoystackTouchCc : MonoBehaviour
             {
                 playerCc.stopMove();
                 sendPos = playerCc.GetPos();
-                Msg m_msg = SendMsgMng.Get().GetMsg(1010);
+                Msg m_msg = SendMsgMng.Get().GetMsg((int)PT.SEND_MOVE);
                 m_msg.BeginPack();
                 m_msg.PackFloat((float)sendPos.x);
                 m_msg.PackFloat((float)sendPos.y);

@@ -60,11 +60,11 @@ public class RescueSkillCc : MonoBehaviour
         if (!rescueState)
         {
             rescueState = true;
-            Msg m_msg = SendMsgMng.Get().GetMsg(1050);
+            Msg m_msg = SendMsgMng.Get().GetMsg((int)MsgConst.MsgIdType.UseSkill);
             m_msg.BeginPack();
             // The first byte tells start (0) from cancel (1); the rest of the payload is the same
             // in both.
-            m_msg.PackByte(0);
+            m_msg.PackByte((byte)MsgConst.SkillState.Click);
             m_msg.PackInt16(5);
             m_msg.PackInt64(this.aimGid);
             m_msg.EndPack();
@@ -77,9 +77,9 @@ public class RescueSkillCc : MonoBehaviour
         if (rescueState)
         {
             rescueState = false;
-            Msg m_msg = SendMsgMng.Get().GetMsg(1050);
+            Msg m_msg = SendMsgMng.Get().GetMsg((int)MsgConst.MsgIdType.UseSkill);
             m_msg.BeginPack();
-            m_msg.PackByte(1);
+            m_msg.PackByte((byte)MsgConst.SkillState.UnClick);
             m_msg.PackInt16(5);
             m_msg.PackInt64(this.aimGid);
             m_msg.EndPack();

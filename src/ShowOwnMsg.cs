@@ -612,9 +612,9 @@ public class ShowOwnMsg : MonoBehaviour
             NpcValue npc = go.GetComponent<NpcValue>();
             if (!npc.isDid)
             {
-                Msg ms = SendMsgMng.Get().GetMsg(1050);
+                Msg ms = SendMsgMng.Get().GetMsg((int)MsgConst.MsgIdType.UseSkill);
                 ms.BeginPack();
-                ms.PackByte(0);
+                ms.PackByte((byte)MsgConst.SkillState.Click);
                 ms.PackInt16(3);
                 ms.EndPack();
                 ms.Send();
@@ -628,7 +628,7 @@ public class ShowOwnMsg : MonoBehaviour
     public void onChangeWpn()
     {
         AudioControl.GetInstance().playWhichAudio(base.gameObject, "ui_set_item");
-        Msg ms = SendMsgMng.Get().GetMsg(1042);
+        Msg ms = SendMsgMng.Get().GetMsg((int)MsgConst.MsgIdType.ChangeEquipments);
         ms.BeginPack();
         // Sends the stored next weapon. The ids swap locally only when UpdateWpnStick reports the
         // change.
