@@ -257,7 +257,7 @@ public class ChooseSkill : MonoBehaviour
 		// In guidance the pick is resolved locally through GameManager and no message is sent.
 		if (StaticData.isGuidance) {
 			long npcGid=GuidanceControl.GetInstance().player.GetComponent<NpcValue> ().npcGid;
-			GameManager.GetInstance().SetCardChooseRe(0,randList[0],(long)npcGid);
+			GameManager.GetInstance().SetCardChooseRe(0,randList[0],npcGid);
 			if(!GuidanceControl.GetInstance().isCardDone){
 				GuidanceControl.GetInstance().HighScoreOpen();
 			}
@@ -277,7 +277,7 @@ public class ChooseSkill : MonoBehaviour
 		AudioControl.GetInstance().playWhichAudio(gameObject, "adv_buff");
 		if(StaticData.isGuidance){
 			long npcGid=GuidanceControl.GetInstance().player.GetComponent<NpcValue> ().npcGid;
-			GameManager.GetInstance().SetCardChooseRe(0,randList[1],(long)npcGid);
+			GameManager.GetInstance().SetCardChooseRe(0,randList[1],npcGid);
 			if(!GuidanceControl.GetInstance().isCardDone){
 				GuidanceControl.GetInstance().HighScoreOpen();
 			}
@@ -287,7 +287,7 @@ public class ChooseSkill : MonoBehaviour
 			isWaitAdd=true;
 			Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGSkillSelect);
 			msg.BeginPack ();
-			msg.PackInt16 ((short)randList[1]);
+			msg.PackInt16 (randList[1]);
 			msg.EndPack ();
 			msg.Send ();
 		}
@@ -297,7 +297,7 @@ public class ChooseSkill : MonoBehaviour
 		AudioControl.GetInstance().playWhichAudio(gameObject, "adv_buff");
 		if(StaticData.isGuidance){
 			long npcGid=GuidanceControl.GetInstance().player.GetComponent<NpcValue> ().npcGid;
-			GameManager.GetInstance().SetCardChooseRe(0,randList[2],(long)npcGid);
+			GameManager.GetInstance().SetCardChooseRe(0,randList[2],npcGid);
 			if(!GuidanceControl.GetInstance().isCardDone){
 				GuidanceControl.GetInstance().HighScoreOpen();
 			}
@@ -696,7 +696,7 @@ public class ChooseSkill : MonoBehaviour
 			isWaitAdd = true;
 			Msg msg = SendMsgMng.Get ().GetMsg ((int)MsgType.TypeMsgCGSkillSelect);
 			msg.BeginPack ();
-			msg.PackInt16 ((short)rcCardId [0]);
+			msg.PackInt16 (rcCardId [0]);
 			msg.EndPack ();
 			msg.Send ();
 		}
@@ -709,7 +709,7 @@ public class ChooseSkill : MonoBehaviour
 			isWaitAdd = true;
 			Msg msg = SendMsgMng.Get ().GetMsg ((int)MsgType.TypeMsgCGSkillSelect);
 			msg.BeginPack ();
-			msg.PackInt16 ((short)rcCardId [1]);
+			msg.PackInt16 (rcCardId [1]);
 			msg.EndPack ();
 			msg.Send ();
 		}

@@ -69,8 +69,8 @@ public class JoystackMoveCc : MonoBehaviour
                         + new Vector2(Mathf.Cos(angle * Mathf.Deg2Rad), Mathf.Sin(angle * Mathf.Deg2Rad)) * 0.9f;
                     Msg m_msg = SendMsgMng.Get().GetMsg((int)PT.SEND_MOVE);
                     m_msg.BeginPack();
-                    m_msg.PackFloat((float)sendPos.x);
-                    m_msg.PackFloat((float)sendPos.y);
+                    m_msg.PackFloat(sendPos.x);
+                    m_msg.PackFloat(sendPos.y);
                     m_msg.EndPack();
                     m_msg.Send();
                 }
@@ -87,8 +87,8 @@ public class JoystackMoveCc : MonoBehaviour
                 sendPos = playerCc.GetPos();
                 Msg m_msg = SendMsgMng.Get().GetMsg((int)PT.SEND_MOVE);
                 m_msg.BeginPack();
-                m_msg.PackFloat((float)sendPos.x);
-                m_msg.PackFloat((float)sendPos.y);
+                m_msg.PackFloat(sendPos.x);
+                m_msg.PackFloat(sendPos.y);
                 m_msg.EndPack();
                 m_msg.Send();
             }

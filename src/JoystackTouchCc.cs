@@ -91,8 +91,8 @@ public class JoystackTouchCc : MonoBehaviour
                             + new Vector2(Mathf.Cos(angle), Mathf.Sin(angle)) * 0.9f;
                         Msg m_msg = SendMsgMng.Get().GetMsg((int)PT.SEND_MOVE);
                         m_msg.BeginPack();
-                        m_msg.PackFloat((float)sendPos.x);
-                        m_msg.PackFloat((float)sendPos.y);
+                        m_msg.PackFloat(sendPos.x);
+                        m_msg.PackFloat(sendPos.y);
                         m_msg.EndPack();
                         m_msg.Send();
                     }
@@ -108,8 +108,8 @@ public class JoystackTouchCc : MonoBehaviour
                 sendPos = playerCc.GetPos();
                 Msg m_msg = SendMsgMng.Get().GetMsg((int)PT.SEND_MOVE);
                 m_msg.BeginPack();
-                m_msg.PackFloat((float)sendPos.x);
-                m_msg.PackFloat((float)sendPos.y);
+                m_msg.PackFloat(sendPos.x);
+                m_msg.PackFloat(sendPos.y);
                 m_msg.EndPack();
                 m_msg.Send();
             }

@@ -192,7 +192,7 @@ public class RoleCamera : MonoBehaviour
     private void ChangeModelEye(string _str)
     {
         string tmpStr = "card_" + _str;
-        string res = (string)modelData[tmpStr]["model"];
+        string res = modelData[tmpStr]["model"];
         if (roleGo != null && modelSet != null)
         {
             modelSet.AddPart("eye", res);
@@ -201,7 +201,7 @@ public class RoleCamera : MonoBehaviour
     private void ChangeModelEyeBrow(string _str)
     {
         string tmpStr = "card_" + _str;
-        string res = (string)modelData[tmpStr]["model"];
+        string res = modelData[tmpStr]["model"];
         if (roleGo != null && modelSet != null)
         {
             modelSet.AddPart("eyebrow", res);
@@ -210,7 +210,7 @@ public class RoleCamera : MonoBehaviour
     private void ChangeModelMouth(string _str)
     {
         string tmpStr = "card_" + _str;
-        string res = (string)modelData[tmpStr]["model"];
+        string res = modelData[tmpStr]["model"];
         if (roleGo != null && modelSet != null)
         {
             modelSet.AddPart("mouth", res);
@@ -220,7 +220,7 @@ public class RoleCamera : MonoBehaviour
     private void ChangeModelHair(string _str)
     {
         string tmpStr = "card_" + _str;
-        string res = (string)clothesData[tmpStr]["model"];
+        string res = clothesData[tmpStr]["model"];
         if (roleGo != null && modelSet != null)
         {
             modelSet.AddPart("hair", res);
@@ -230,7 +230,7 @@ public class RoleCamera : MonoBehaviour
     private void ChangeModelCloth(string _str)
     {
         string tmpStr = "card_" + _str;
-        string res = (string)clothesData[tmpStr]["model"];
+        string res = clothesData[tmpStr]["model"];
         if (roleGo != null && modelSet != null)
         {
             modelSet.AddPart("cloth", res);
@@ -250,7 +250,7 @@ public class RoleCamera : MonoBehaviour
         else
         {
             string tmpStr = "card_" + _str;
-            string res = (string)clothesData[tmpStr]["model"];
+            string res = clothesData[tmpStr]["model"];
             if (roleGo != null && modelSet != null)
             {
                 modelSet.AddPart("pants", res);
@@ -272,7 +272,7 @@ public class RoleCamera : MonoBehaviour
     private void ChangeModelShoes(string _str)
     {
         string tmpStr = "card_" + _str;
-        string res = (string)clothesData[tmpStr]["model"];
+        string res = clothesData[tmpStr]["model"];
         if (roleGo != null && modelSet != null)
         {
             modelSet.AddPart("shoes", res);
@@ -317,7 +317,7 @@ public class RoleCamera : MonoBehaviour
         else
         {
             string tmpStr = "card_" + _str;
-            string res = (string)clothesData[tmpStr]["model"];
+            string res = clothesData[tmpStr]["model"];
             if (roleGo != null && modelSet != null)
             {
                 modelSet.AddPart("dress1", res);
@@ -336,7 +336,7 @@ public class RoleCamera : MonoBehaviour
         else
         {
             string tmpStr = "card_" + _str;
-            string res = (string)clothesData[tmpStr]["model"];
+            string res = clothesData[tmpStr]["model"];
             if (roleGo != null && modelSet != null)
             {
                 modelSet.AddPart("dress2", res);
