@@ -108,7 +108,7 @@ public class GuidanceControl : MonoBehaviour
     {
         GC = this;
         // Mode 1 is set here, and SetDoneEvent later resets it to 0 once team setup is finished.
-        StaticData.GameOpnMode = (byte)1;//自动火炮开启
+        StaticData.GameOpnMode = 1;//自动火炮开启
         // The card list must be filled before any AI spawns, because cardId draws from it.
         cardIdList_all();
         // The help table is loaded once here. Every show_text_Change call indexes msgData by a row
@@ -134,7 +134,7 @@ public class GuidanceControl : MonoBehaviour
         {
             // In fight mode, type 3 is spawned and the player joins ai_all, so the AI spawn cap of
             // five counts the player.
-            creatPlayer((byte)3, StaticData.PlayerGid, StaticData.roles_name[StaticData.role_now - 1], 0, new Vector2(20, 20), 0);
+            creatPlayer(3, StaticData.PlayerGid, StaticData.roles_name[StaticData.role_now - 1], 0, new Vector2(20, 20), 0);
             // This finds the object just created by its default clone name before renaming it. It
             // depends on no other "npc(Clone)" object existing at that moment.
             player = GameObject.Find("npc(Clone)");
@@ -147,7 +147,7 @@ public class GuidanceControl : MonoBehaviour
         {
 
 
-            creatPlayer((byte)1, StaticData.PlayerGid, StaticData.roles_name[StaticData.role_now - 1], 0, new Vector2(20, 20), 0);
+            creatPlayer(1, StaticData.PlayerGid, StaticData.roles_name[StaticData.role_now - 1], 0, new Vector2(20, 20), 0);
             player = GameObject.Find("npc(Clone)");
             player.name = "Self";
             startSet();
@@ -355,7 +355,7 @@ public class GuidanceControl : MonoBehaviour
                 GameManager.GetInstance().DestroyAllGo();
                 StaticData.isGuidance = true;
                 StaticData.isFight = true;
-                creatPlayer((byte)3, StaticData.PlayerGid, StaticData.roles_name[StaticData.role_now - 1], 0, new Vector2(20, 20), 0);
+                creatPlayer(3, StaticData.PlayerGid, StaticData.roles_name[StaticData.role_now - 1], 0, new Vector2(20, 20), 0);
                 player = GameObject.Find("npc(Clone)");
                 player.name = "Self";
                 ai_all.Add(player);
@@ -389,7 +389,7 @@ public class GuidanceControl : MonoBehaviour
                 // failed dodge through defeated_dodge.
                 if (computer == null)
                 {
-                    creatPlayer((byte)2, 1, "敌人", 12, new Vector2(20, 27), 0);
+                    creatPlayer(2, 1, "敌人", 12, new Vector2(20, 27), 0);
                     computer = GameObject.Find("npc(Clone)");
                     computer.name = "computer";
                 }
@@ -421,7 +421,7 @@ public class GuidanceControl : MonoBehaviour
                     StaticData.GameChooseMode = 1;
                     move_btn.SetActive(false);
                     computer.transform.localPosition = new Vector3(21, 0, 24);
-                    creatPlayer((byte)1, 2, "友军", 0, new Vector2(19, 24), 0);
+                    creatPlayer(1, 2, "友军", 0, new Vector2(19, 24), 0);
                     shade.SetActive(false);
                     btn_nextCkickNum = 4;
                 }
@@ -891,7 +891,7 @@ public class GuidanceControl : MonoBehaviour
         {
             GameManager.GetInstance().CreatePlayer(true, ai_type, UnityEngine.Random.Range(0, 4),
             Gid, _name, new Vector2(vec.x, vec.y), 10.0f, 100, 100, 0, ai_lv,
-            (byte)2, (byte)1, 1f, 1f, 1f, 1f, (short)wpnId[UnityEngine.Random.Range(0, 4)], 0, UnityEngine.Random.Range(13, 17), UnityEngine.Random.Range(5, 9),
+            2, 1, 1f, 1f, 1f, 1f, wpnId[UnityEngine.Random.Range(0, 4)], 0, UnityEngine.Random.Range(13, 17), UnityEngine.Random.Range(5, 9),
             UnityEngine.Random.Range(21, 25), UnityEngine.Random.Range(13, 17), UnityEngine.Random.Range(21, 25), UnityEngine.Random.Range(5, 9),
             UnityEngine.Random.Range(29, 33), UnityEngine.Random.Range(37, 39), UnityEngine.Random.Range(37, 39));
         }
@@ -899,7 +899,7 @@ public class GuidanceControl : MonoBehaviour
         {
             GameManager.GetInstance().CreatePlayer(true, ai_type, UnityEngine.Random.Range(4, 8),
             Gid, _name, new Vector2(vec.x, vec.y), 10.0f, 100, 100, 0, ai_lv,
-            (byte)2, (byte)1, 1f, 1f, 1f, 1f, (short)wpnId[UnityEngine.Random.Range(0, 4)], 0, UnityEngine.Random.Range(9, 13), UnityEngine.Random.Range(1, 5),
+            2, 1, 1f, 1f, 1f, 1f, wpnId[UnityEngine.Random.Range(0, 4)], 0, UnityEngine.Random.Range(9, 13), UnityEngine.Random.Range(1, 5),
             UnityEngine.Random.Range(17, 21), UnityEngine.Random.Range(9, 13), UnityEngine.Random.Range(17, 21), UnityEngine.Random.Range(1, 5),
             UnityEngine.Random.Range(25, 29), UnityEngine.Random.Range(33, 37), UnityEngine.Random.Range(33, 37));
         }
@@ -910,11 +910,11 @@ public class GuidanceControl : MonoBehaviour
     {
         // Integer Random.Range excludes its upper bound, so each coordinate here is one of only
         // two or three whole numbers. For example, Range(19, 21) gives 19 or 20.
-        UnityEngine.Vector3 vector0 = new Vector3((float)UnityEngine.Random.Range(19, 21), 0, (float)UnityEngine.Random.Range(19, 21));
-        UnityEngine.Vector3 vector1 = new Vector3((float)UnityEngine.Random.Range(11, 13), 0, (float)UnityEngine.Random.Range(26, 29));
-        UnityEngine.Vector3 vector2 = new Vector3((float)UnityEngine.Random.Range(27, 29), 0, (float)UnityEngine.Random.Range(26, 29));
-        UnityEngine.Vector3 vector3 = new Vector3((float)UnityEngine.Random.Range(11, 13), 0, (float)UnityEngine.Random.Range(11, 13));
-        UnityEngine.Vector3 vector4 = new Vector3((float)UnityEngine.Random.Range(27, 29), 0, (float)UnityEngine.Random.Range(11, 13));
+        UnityEngine.Vector3 vector0 = new Vector3(UnityEngine.Random.Range(19, 21), 0, UnityEngine.Random.Range(19, 21));
+        UnityEngine.Vector3 vector1 = new Vector3(UnityEngine.Random.Range(11, 13), 0, UnityEngine.Random.Range(26, 29));
+        UnityEngine.Vector3 vector2 = new Vector3(UnityEngine.Random.Range(27, 29), 0, UnityEngine.Random.Range(26, 29));
+        UnityEngine.Vector3 vector3 = new Vector3(UnityEngine.Random.Range(11, 13), 0, UnityEngine.Random.Range(11, 13));
+        UnityEngine.Vector3 vector4 = new Vector3(UnityEngine.Random.Range(27, 29), 0, UnityEngine.Random.Range(11, 13));
         List<UnityEngine.Vector3> vectorList;
         vectorList = new List<UnityEngine.Vector3>()
         {
@@ -988,7 +988,7 @@ public class GuidanceControl : MonoBehaviour
             {
                 NpcValue ai_value = ai_obj.GetComponent<NpcValue>();
                 short cardId = GetInstance().cardId();
-                GameManager.GetInstance().SetCardChooseRe((byte)0, cardId, ai_value.npcGid);
+                GameManager.GetInstance().SetCardChooseRe(0, cardId, ai_value.npcGid);
             }
             ai_obj.name = ai_id.ToString();
             ai_all.Add(ai_obj);
@@ -1111,7 +1111,7 @@ public class GuidanceControl : MonoBehaviour
                 type = 0;
             }
             // Coordinates are truncated to int, so a pickup drawn at 15.9 lands at 15.
-            GameManager.GetInstance().CreateProp(propId[i], type, (byte)30, (int)vec[i].x, (int)vec[i].z);
+            GameManager.GetInstance().CreateProp(propId[i], type, 30, (int)vec[i].x, (int)vec[i].z);
         }
         // The next id block starts 200 higher, so respawned pickups from creatPwore1 begin past
         // the ids used here. This holds only while propNum is at most 200.
@@ -1140,7 +1140,7 @@ public class GuidanceControl : MonoBehaviour
             // propIDChange keeps rising by one per pickup, so respawned ids never reuse the block
             // of ids that creatPwore handed out.
             int strip = UnityEngine.Random.Range(0, 5);
-            GameManager.GetInstance().CreateProp(propIDChange, (byte)type[UnityEngine.Random.Range(0, 11)], (byte)30, ((int)vec[strip].x), ((int)vec[strip].z));
+            GameManager.GetInstance().CreateProp(propIDChange, (byte)type[UnityEngine.Random.Range(0, 11)], 30, ((int)vec[strip].x), ((int)vec[strip].z));
             propIDChange++;
         }
     }
