@@ -365,8 +365,7 @@ public class GuidanceControl : MonoBehaviour
                 jump_btn.transform.localPosition = new Vector3(515f, 280f, 0f);
                 break;
             case 4:
-                byte ps2 = 99;
-                GameManager.GetInstance().ShowSingleEndLayer(1, (byte)kill_num, ps2, 100);
+                GameManager.GetInstance().ShowSingleEndLayer(1, (byte)kill_num, 99, 100);
                 show_text_image_all.SetActive(false);
                 hand_kill.SetActive(false);
                 // This stops every repeating invoke on this component, including AI spawning and
@@ -647,8 +646,7 @@ public class GuidanceControl : MonoBehaviour
         // and then the closing bubble is shown at step 10.
         if (kill_num == 10)
         {
-            byte ps2 = 99;
-            GameManager.GetInstance().ShowSingleEndLayer(1, (byte)kill_num, ps2, 100);
+            GameManager.GetInstance().ShowSingleEndLayer(1, (byte)kill_num, 99, 100);
             show_text_image_all.SetActive(false);
             hand_kill.SetActive(false);
             CancelInvoke();
