@@ -188,8 +188,8 @@ public class GameEndMng : MonoBehaviour
         // "npc(Clone)" does not match it again.
         if (StaticData.isGuidance && !GuidanceControl.GetInstance().isKillnumDone)
         {
-            Vector3 aa = GuidanceControl.GetInstance().creatPos();
-            GuidanceControl.GetInstance().creatPlayer(3, StaticData.PlayerGid, StaticData.roles_name[(StaticData.role_now - 1)], 0, new Vector2(aa.x, aa.z), wpnNewChoose);
+            Vector3 spawnPos = GuidanceControl.GetInstance().creatPos();
+            GuidanceControl.GetInstance().creatPlayer(3, StaticData.PlayerGid, StaticData.roles_name[(StaticData.role_now - 1)], 0, new Vector2(spawnPos.x, spawnPos.z), wpnNewChoose);
             GameManager.GetInstance().GetCardChoose(GuidanceControl.GetInstance().cardId(), GuidanceControl.GetInstance().cardId(), GuidanceControl.GetInstance().cardId());
             GameObject _go = GameObject.Find("npc(Clone)");
             _go.name = "Self";
@@ -524,8 +524,8 @@ public class GameEndMng : MonoBehaviour
             //刷新技能图标
             RoleData rd = GameManager.GetInstance().rolesData[_roleGid[i]];
             // At most 4 card icons are shown, in prop1 to prop4.
-            int ee = Mathf.Min(rd.npcCardList.Count, 4);
-            for (int j = 0; j < ee; j++)
+            int cardNum = Mathf.Min(rd.npcCardList.Count, 4);
+            for (int j = 0; j < cardNum; j++)
             {
                 Image im = go.transform.FindChild("prop" + (j+1)).GetComponent<Image>();
                 im.sprite = MyTools.LoadSprite("pic/cardIcon/im_cardIcon" + rd.npcCardList[j].ToString());
