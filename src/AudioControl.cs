@@ -33,36 +33,36 @@ public class AudioControl
         temp.Play();
         temp.loop = false;
         temp.playOnAwake = false;
-        GameObject g1;
+        GameObject listenerGo;
         // Distance is from the player's object, or the main camera if the player is not in allNpc.
         if (GameManager.GetInstance().allNpc.ContainsKey(StaticData.PlayerGid))
         {
-            g1=GameManager.GetInstance().allNpc[StaticData.PlayerGid].gameObject;
+            listenerGo=GameManager.GetInstance().allNpc[StaticData.PlayerGid].gameObject;
         }
         else
         {
-            g1=Camera.main.gameObject;
+            listenerGo=Camera.main.gameObject;
         }
-        float temp1= Vector3.Distance(g1.transform.position,obj.transform.position);
+        float distance= Vector3.Distance(listenerGo.transform.position,obj.transform.position);
         // Bands: under 5 gives 1, 5–10 gives 0.9, 10–20 gives 0.4, 20–30 gives 0.2, 30–500 gives
         // 0.1, and 500 or more gives 1.
-        if(temp1 >= 40 && temp1 < 500)
+        if(distance >= 40 && distance < 500)
         {
             temp.volume = 0.1f;
         }
-        else if(temp1 < 40 && temp1 >= 30)
+        else if(distance < 40 && distance >= 30)
         {
             temp.volume = 0.1f;
         }
-        else if(temp1 < 30 && temp1 >= 20)
+        else if(distance < 30 && distance >= 20)
         {
             temp.volume = 0.2f;
         }
-        else if(temp1 < 20 && temp1 >= 10)
+        else if(distance < 20 && distance >= 10)
         {
             temp.volume = 0.4f;
         }
-        else if(temp1 < 10 && temp1 >= 5)
+        else if(distance < 10 && distance >= 5)
         {
             temp.volume = 0.9f;
         }
