@@ -64,10 +64,10 @@ public class MiniMapShow : MonoBehaviour
             }
             else
             {
-                GameObject npcTip = (GameObject)Resources.Load("pic/mapPic/MapTipPfb", typeof(GameObject));
+                GameObject tipPfb = (GameObject)Resources.Load("pic/mapPic/MapTipPfb", typeof(GameObject));
                 // Markers are children of the map image, so their local positions are map-image
                 // coordinates.
-                GameObject NpcTip = GameObject.Instantiate(npcTip, this.im_map.transform) as GameObject;
+                GameObject NpcTip = GameObject.Instantiate(tipPfb, this.im_map.transform) as GameObject;
                 Image image = NpcTip.GetComponent<Image>();
                 image.sprite = MyTools.LoadSprite("pic/mapPic/im_mapTip" + _type);
                 image.SetNativeSize();
