@@ -966,7 +966,7 @@ public class GuidanceControl : MonoBehaviour
         // leaves room for four AI.
         if (ai_all.Count < 5)
         {
-            Vector3 rd = creatPos();
+            Vector3 spawnPos = creatPos();
             byte ai_level;
             if (player != null)
             {
@@ -978,7 +978,7 @@ public class GuidanceControl : MonoBehaviour
             }
             // The new AI is found by its default clone name right after creation, and then renamed
             // below. A leftover object still named "npc(Clone)" would be picked up instead.
-            creatAI_male(3, ai_id, "AI_Enemy", new Vector2(rd.x, rd.z), ai_level);
+            creatAI_male(3, ai_id, "AI_Enemy", new Vector2(spawnPos.x, spawnPos.z), ai_level);
             GameObject ai_obj = GameObject.Find("npc(Clone)");
             // An AI gets one random card for every two player levels, using integer division.
             // Level 5 gives 2 cards, and level 1 gives none.
