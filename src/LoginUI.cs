@@ -103,7 +103,7 @@ public class LoginUI : MonoBehaviour {
     /// </summary>
     public void onYes()
     {
-        Msg msg = SendMsgMng.Get().GetMsg(1004);
+        Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGEnterScene);
         msg.BeginPack();
         msg.PackString(StaticData.PlayerName);
         msg.PackByte((byte)0);
@@ -113,7 +113,7 @@ public class LoginUI : MonoBehaviour {
     public void onNo()
     {
         // Sends message 1017 with byte 0, then closes the tip and enters the next scene.
-        Msg msg = SendMsgMng.Get().GetMsg(1017);
+        Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGContinuGame);
         msg.BeginPack();
         msg.PackByte(0);
         msg.EndPack();

@@ -193,7 +193,7 @@ public class LotteryUI : MonoBehaviour {
 		
 		prizeType = 0;
 		Debug.Log("OnSilverOnce");
-		Msg msg = SendMsgMng.Get().GetMsg(1061);
+		Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGOpenChest);
 		msg.BeginPack();
 		msg.PackByte(prizeType);
 		msg.EndPack();
@@ -221,7 +221,7 @@ public class LotteryUI : MonoBehaviour {
 		}
 	
 		prizeType = 1;
-		Msg msg = SendMsgMng.Get().GetMsg(1061);
+		Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGOpenChest);
 		msg.BeginPack();
 		msg.PackByte(prizeType);
 		msg.EndPack();
@@ -242,7 +242,7 @@ public class LotteryUI : MonoBehaviour {
 		}
 		
 		prizeType = 2;
-		Msg msg = SendMsgMng.Get().GetMsg(1061);
+		Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGOpenChest);
 		msg.BeginPack();
 		msg.PackByte(prizeType);
 		msg.EndPack();
@@ -278,7 +278,7 @@ public class LotteryUI : MonoBehaviour {
 		}
 	
 		prizeType = 3;
-		Msg msg = SendMsgMng.Get().GetMsg(1061);
+		Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGOpenChest);
 		msg.BeginPack();
 		msg.PackByte(prizeType);
 		msg.EndPack();
@@ -304,7 +304,7 @@ public class LotteryUI : MonoBehaviour {
 		}
 	
 		prizeType = 4;
-		Msg msg = SendMsgMng.Get().GetMsg(1061);
+		Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGOpenChest);
 		msg.BeginPack();
 		msg.PackByte(prizeType);
 		msg.EndPack();
@@ -325,7 +325,7 @@ public class LotteryUI : MonoBehaviour {
 		}
 		
 		prizeType = 5;
-		Msg msg = SendMsgMng.Get().GetMsg(1061);
+		Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGOpenChest);
 		msg.BeginPack();
 		msg.PackByte(prizeType);
 		msg.EndPack();
@@ -359,7 +359,7 @@ public class LotteryUI : MonoBehaviour {
 		}
 	
 		prizeType = 6;
-		Msg msg = SendMsgMng.Get().GetMsg(1061);
+		Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGOpenChest);
 		msg.BeginPack();
 		msg.PackByte(prizeType);
 		msg.EndPack();
@@ -386,7 +386,7 @@ public class LotteryUI : MonoBehaviour {
 	
 		
 		prizeType = 7;
-		Msg msg = SendMsgMng.Get().GetMsg(1061);
+		Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGOpenChest);
 		msg.BeginPack();
 		msg.PackByte(prizeType);
 		msg.EndPack();
@@ -408,7 +408,7 @@ public class LotteryUI : MonoBehaviour {
 		}
 		
 		prizeType = 8;
-		Msg msg = SendMsgMng.Get().GetMsg(1061);
+		Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGOpenChest);
 		msg.BeginPack();
 		msg.PackByte(prizeType);
 		msg.EndPack();

@@ -199,7 +199,7 @@ public class MainMenuManager{
 	/// </summary>
     public void EnterReady()	{
         SetMatchLayerState(false);
-        Msg msg = SendMsgMng.Get().GetMsg(1038);
+        Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGSelectPlayer);
         msg.BeginPack();
         msg.PackByte(StaticData.role_now);
 		msg.EndPack();

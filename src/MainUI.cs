@@ -140,7 +140,7 @@ public class MainUI : MonoBehaviour
         AudioControl.GetInstance().playWhichAudio(gameObject, "ui_button_push");
         StaticData.isGameEndState = false;
 
-        Msg msg = SendMsgMng.Get().GetMsg(1004);
+        Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGEnterScene);
         msg.BeginPack();
         msg.PackString(StaticData.PlayerName);
         // The last byte of message 1004 picks the mode: 0 single, 2 practice, 3 challenge.
@@ -161,7 +161,7 @@ public class MainUI : MonoBehaviour
     {
         StaticData.isGameEndState = false;
 
-        Msg msg = SendMsgMng.Get().GetMsg(1004);
+        Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGEnterScene);
         msg.BeginPack();
         msg.PackString(StaticData.PlayerName);
         msg.PackByte((byte)2);
@@ -175,7 +175,7 @@ public class MainUI : MonoBehaviour
     {
         StaticData.isGameEndState = false;
 
-        Msg msg = SendMsgMng.Get().GetMsg(1004);
+        Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGEnterScene);
         msg.BeginPack();
         msg.PackString(StaticData.PlayerName);
         msg.PackByte((byte)3);
@@ -204,7 +204,7 @@ public class MainUI : MonoBehaviour
     public void QuitMatch()
     {
         AudioControl.GetInstance().playWhichAudio(gameObject, "ui_button_push");
-        Msg msg = SendMsgMng.Get().GetMsg(1017);
+        Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGContinuGame);
         msg.BeginPack();
         msg.PackByte(0);
         msg.EndPack();
@@ -313,7 +313,7 @@ public class MainUI : MonoBehaviour
         {
             return;
         }
-        Msg msg = SendMsgMng.Get().GetMsg(1080);
+        Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGBuy);
         msg.BeginPack();
         msg.PackByte(1);
         msg.EndPack();
@@ -338,7 +338,7 @@ public class MainUI : MonoBehaviour
         {
             return;
         }
-        Msg msg = SendMsgMng.Get().GetMsg(1080);
+        Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGBuy);
         msg.BeginPack();
         msg.PackByte(0);
         // Byte 0 with the item id buys diamonds; byte 1 with no id buys coins; both share

@@ -399,7 +399,7 @@ public class MsgTipUI : MonoBehaviour {
         else
         {
 
-            Msg msg = SendMsgMng.Get().GetMsg(1017);
+            Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGContinuGame);
             msg.BeginPack();
             msg.PackByte(0);
             msg.EndPack();

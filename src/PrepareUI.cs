@@ -298,7 +298,7 @@ public class PrepareUI : MonoBehaviour {
     //send to server
     private void ReadyToStart() {
         // Message 1049 carries the two weapon ids as two Int32 values, slot 1 first.
-        Msg reg = SendMsgMng.Get().GetMsg(1049);
+        Msg reg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGConfirm);
         reg.BeginPack();
         reg.PackInt32(wpnChoose1);
         reg.PackInt32(wpnChoose2);

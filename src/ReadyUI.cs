@@ -127,7 +127,7 @@ public class ReadyUI : MonoBehaviour {
         AudioControl.GetInstance().playWhichAudio(gameObject, "ui_button_push");
         
         // Same message id as the weapon message but sent with no payload.
-        Msg reg = SendMsgMng.Get().GetMsg(1049);
+        Msg reg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGConfirm);
         reg.BeginPack();
         reg.EndPack();
         reg.Send();

@@ -109,7 +109,7 @@ public class RoleChoose : MonoBehaviour
         {
             return;
         }
-        Msg msg = SendMsgMng.Get().GetMsg(1038);
+        Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGSelectPlayer);
         
         msg.BeginPack();
 		// The request carries the 1-based slot number as one byte.

@@ -475,7 +475,7 @@ public class RoleSet : MonoBehaviour
         {
             check = (byte)(m_roleId - 1001);
         }
-        Msg msg_role = SendMsgMng.Get().GetMsg(1037);
+        Msg msg_role = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGCreatePlayer);
         msg_role.BeginPack();
         msg_role.PackString(nameInput.text);
         // The field order here (name, preset byte, eyebrow, eye, mouth, four trait bytes) is the

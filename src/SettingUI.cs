@@ -35,7 +35,7 @@ public class SettingUI : MonoBehaviour {
             StaticData.loadSceneName = "MainScene";
             SceneManager.LoadScene("LoadingScene");
 
-            Msg msg0 = SendMsgMng.Get().GetMsg(1082);
+            Msg msg0 = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGGuide);
             msg0.BeginPack();
             msg0.PackByte(1);
             msg0.EndPack();

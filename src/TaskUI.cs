@@ -618,7 +618,7 @@ public class TaskUI : MonoBehaviour
         // table for the reply.
         prizeType = _type;
 
-        Msg msg = SendMsgMng.Get().GetMsg(1078);
+        Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGTaskReward);
         msg.BeginPack();
         msg.PackInt32(_id);    //任务Id
         msg.EndPack();
