@@ -234,7 +234,7 @@ public class BagUI : MonoBehaviour {
         foreach (var item in StaticData.role_weaponAll)
         {
             //放置第几行的第几列位置
-            lineNum = (int)bagNowNum / 5;
+            lineNum = bagNowNum / 5;
             columnNum = bagNowNum % 5;
             // The key is copied into a local so each button's lambda captures its own gid rather
             // than the loop variable.
@@ -735,7 +735,7 @@ public class BagUI : MonoBehaviour {
             {
                 // Difference 0→100%, 1→50%, 2→25%, 3→10%, 4→1%. A difference of 5 or more shows
                 // 0%.
-                int qltnum = ((int)StaticData.role_weaponAll[chooseWpnGid].Quality - (int)StaticData.role_weaponAll[costWpnGid].Quality);
+                int qltnum = (StaticData.role_weaponAll[chooseWpnGid].Quality - StaticData.role_weaponAll[costWpnGid].Quality);
                 if (qltnum < 5)
                 {
                     T_RateNum.text = rateValue[qltnum] + "%";
@@ -1274,7 +1274,7 @@ public class BagUI : MonoBehaviour {
         {
             // State 7 here is a database transaction failure, shown with a confirm box, while in
             // promotion 7 means not enough items.
-            MsgTipUI.instance.ShowConfirmBox((byte)202);
+            MsgTipUI.instance.ShowConfirmBox(202);
         }
         else
         {
@@ -1450,7 +1450,7 @@ public class BagUI : MonoBehaviour {
         _msg.PackByte((byte)_type);
         _msg.PackInt32(chooseWpnGid);
         // The slot index is 1-based, as stored in OnWpnPart.
-        _msg.PackByte((byte)chooseWpnPartIndex);
+        _msg.PackByte(chooseWpnPartIndex);
         _msg.EndPack();
         _msg.Send();
     }

@@ -106,7 +106,7 @@ public class LoginUI : MonoBehaviour {
         Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGEnterScene);
         msg.BeginPack();
         msg.PackString(StaticData.PlayerName);
-        msg.PackByte((byte)0);
+        msg.PackByte(0);
         msg.EndPack();
         msg.Send();
     }

@@ -620,7 +620,7 @@ public class LotteryUI : MonoBehaviour {
             GameObject.Find("MainCanvas").transform.FindChild("GameObject/exchangeAnim").gameObject.SetActive(true);
             GameObject.Find("MainCanvas/GameObject").GetComponent<RegisterEvent1>().BoxAnim();
 
-            AudioControl.GetInstance().playWhichAudio(GameObject.Find("MainCanvas/GameObject/exchangeAnim").gameObject, "adv_win");
+            AudioControl.GetInstance().playWhichAudio(GameObject.Find("MainCanvas/GameObject/exchangeAnim"), "adv_win");
             Invoke("prizeLayerShow", 2f);
 
             // The layer is shown at once but sits under this object until prizeLayerShow moves it

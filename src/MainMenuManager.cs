@@ -88,7 +88,7 @@ public class MainMenuManager{
                 // If the prefab path is missing, obj is null and Instantiate throws before the
                 // null check on tmpGo below is reached.
                 GameObject obj = Resources.Load("Prefabs/UI/ReadyCanvas", typeof(GameObject)) as GameObject;
-                tmpGo = GameObject.Instantiate(obj) as GameObject;
+                tmpGo = GameObject.Instantiate(obj);
                 tmpGo.transform.localPosition = new Vector3(640, 360, 0);
             }
             if (tmpGo != null)
@@ -145,7 +145,7 @@ public class MainMenuManager{
             if (tmpGo == null)
             {
                 GameObject obj = Resources.Load("Prefabs/UI/PrepareCanvas", typeof(GameObject)) as GameObject;
-                tmpGo = GameObject.Instantiate(obj) as GameObject;
+                tmpGo = GameObject.Instantiate(obj);
                 tmpGo.transform.localPosition = new Vector3(640, 360, 0);
             }
             if (tmpGo != null)
@@ -277,7 +277,7 @@ public class MainMenuManager{
             if (tmpGo == null)
             {
 				GameObject obj = Resources.Load("Prefabs/UI/DressCanvas", typeof(GameObject)) as GameObject;
-                tmpGo = GameObject.Instantiate(obj) as GameObject;
+                tmpGo = GameObject.Instantiate(obj);
                 tmpGo.transform.localPosition = new Vector3(640, 360, 0);
             }
             if (tmpGo != null)
@@ -386,7 +386,7 @@ public class MainMenuManager{
             if (tmpGo == null)
             {
                 GameObject obj = Resources.Load("Prefabs/UI/BagCanvas", typeof(GameObject)) as GameObject;
-                tmpGo = GameObject.Instantiate(obj) as GameObject;
+                tmpGo = GameObject.Instantiate(obj);
                 tmpGo.transform.localPosition = new Vector3(640, 360, 0);
             }
             if (tmpGo != null)
@@ -515,7 +515,7 @@ public class MainMenuManager{
             if (tmpGo == null)
             {
                 GameObject obj = Resources.Load("Prefabs/UI/LotteryCanvas", typeof(GameObject)) as GameObject;
-                tmpGo = GameObject.Instantiate(obj) as GameObject;
+                tmpGo = GameObject.Instantiate(obj);
                 tmpGo.transform.localPosition = new Vector3(640, 360, 0);
             }
             if (tmpGo != null)
@@ -579,7 +579,7 @@ public class MainMenuManager{
             if (tmpGo == null)
             {
                 GameObject obj = Resources.Load("Prefabs/UI/TaskCanvas", typeof(GameObject)) as GameObject;
-                tmpGo = GameObject.Instantiate(obj) as GameObject;
+                tmpGo = GameObject.Instantiate(obj);
                 tmpGo.transform.localPosition = new Vector3(640, 360, 0);
             }
             if (tmpGo != null)

@@ -144,7 +144,7 @@ public class MainUI : MonoBehaviour
         msg.BeginPack();
         msg.PackString(StaticData.PlayerName);
         // The last byte of message 1004 picks the mode: 0 single, 2 practice, 3 challenge.
-        msg.PackByte((byte)0);
+        msg.PackByte(0);
         msg.EndPack();
         msg.Send();
     }
@@ -164,7 +164,7 @@ public class MainUI : MonoBehaviour
         Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGEnterScene);
         msg.BeginPack();
         msg.PackString(StaticData.PlayerName);
-        msg.PackByte((byte)2);
+        msg.PackByte(2);
         msg.EndPack();
         msg.Send();
     }
@@ -178,7 +178,7 @@ public class MainUI : MonoBehaviour
         Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGEnterScene);
         msg.BeginPack();
         msg.PackString(StaticData.PlayerName);
-        msg.PackByte((byte)3);
+        msg.PackByte(3);
         msg.EndPack();
         msg.Send();
     }

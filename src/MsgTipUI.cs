@@ -121,7 +121,7 @@ public class MsgTipUI : MonoBehaviour {
         // Creates a toast under NetOffCanvas; this script does not destroy it, so the prefab must
         // remove itself.
         GameObject data = Resources.Load("Prefabs/Effect/MsgTips", typeof(GameObject)) as GameObject;
-        GameObject temp = GameObject.Instantiate(data) as GameObject;
+        GameObject temp = GameObject.Instantiate(data);
 
         temp.transform.SetParent(GameObject.Find("NetOffCanvas").transform);
         temp.transform.localPosition = Vector3.zero;
@@ -141,7 +141,7 @@ public class MsgTipUI : MonoBehaviour {
         string prefabPath = "Prefabs/Effect/MsgTips1";
         GameObject data = Resources.Load(prefabPath, typeof(GameObject)) as GameObject;
 
-        GameObject temp = GameObject.Instantiate(data) as GameObject;
+        GameObject temp = GameObject.Instantiate(data);
 
         temp.transform.SetParent(GameObject.Find("NetOffCanvas").transform);
         temp.transform.localPosition = Vector3.zero;
@@ -243,7 +243,7 @@ public class MsgTipUI : MonoBehaviour {
                     // Row names are expected to be prefix_number; the part after the first
                     // underscore is the row id.
                     string[] lName = lv.lineName.Split('_');
-                    string ID = lName[1].ToString();
+                    string ID = lName[1];
                     tag = int.Parse(ID);
                     break;
                 }
@@ -319,7 +319,7 @@ public class MsgTipUI : MonoBehaviour {
     {
         id_PC = _id;
         GameObject data = Resources.Load("Prefabs/Effect/MsgTips", typeof(GameObject)) as GameObject;
-        GameObject temp = GameObject.Instantiate(data) as GameObject;
+        GameObject temp = GameObject.Instantiate(data);
 
         temp.transform.SetParent(GameObject.Find("NetOffCanvas").transform);
         temp.transform.localPosition = Vector3.zero;

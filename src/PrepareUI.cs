@@ -155,17 +155,17 @@ public class PrepareUI : MonoBehaviour {
             wpn_Cell.name = "Wpn_Cell" + wpnId;
 
             int _id = wpnId;
-            Image im = wpn_Cell.FindChild("im_wpnIcon").GetComponent<Image>() as Image;
+            Image im = wpn_Cell.FindChild("im_wpnIcon").GetComponent<Image>();
             im.sprite = MyTools.LoadSprite("pic/weaponIcon/im_wpnIcon" + _id);
-            Image im_wpnKuang = wpn_Cell.FindChild("im_wpnKuang").GetComponent<Image>() as Image;
+            Image im_wpnKuang = wpn_Cell.FindChild("im_wpnKuang").GetComponent<Image>();
             im_wpnKuang.sprite = MyTools.LoadSprite("pic/weaponIcon/bag_kuang_1");
-            Image btn = wpn_Cell.GetComponent<Image>() as Image;
+            Image btn = wpn_Cell.GetComponent<Image>();
             btn.sprite = MyTools.LoadSprite("pic/lottery/kuang_1_1");
 
             GameObject T_level = wpn_Cell.FindChild("T_level").gameObject;
             T_level.SetActive(false);
 
-            Button btn_cell = wpn_Cell.GetComponent<Button>() as Button;
+            Button btn_cell = wpn_Cell.GetComponent<Button>();
             // wpnId is declared inside the loop, so each lambda captures its own value rather than
             // the last one.
             btn_cell.onClick.AddListener(() => {
@@ -180,26 +180,26 @@ public class PrepareUI : MonoBehaviour {
             wpn_Cell.name = "Wpn_Cell" + wpnId;
 
             int _id = item.Value.ListId;
-            Image im = wpn_Cell.FindChild("im_wpnIcon").GetComponent<Image>() as Image;
+            Image im = wpn_Cell.FindChild("im_wpnIcon").GetComponent<Image>();
             im.sprite = MyTools.LoadSprite("pic/weaponIcon/im_wpnIcon" + _id);
 
             int quality = item.Value.Quality;
-            Image im_wpnKuang = wpn_Cell.FindChild("im_wpnKuang").GetComponent<Image>() as Image;
+            Image im_wpnKuang = wpn_Cell.FindChild("im_wpnKuang").GetComponent<Image>();
             im_wpnKuang.sprite = MyTools.LoadSprite("pic/weaponIcon/bag_kuang_" + quality);
-            Image btn = wpn_Cell.GetComponent<Image>() as Image;
+            Image btn = wpn_Cell.GetComponent<Image>();
             btn.sprite = MyTools.LoadSprite("pic/lottery/kuang_1_" + quality);
 
             Text T_level =wpn_Cell.FindChild("T_level").GetComponent<Text>();
             T_level.text = "+" + item.Value.Level;
 
-            Button btn_cell = wpn_Cell.GetComponent<Button>() as Button;
+            Button btn_cell = wpn_Cell.GetComponent<Button>();
             btn_cell.onClick.AddListener(() => {
                 OnWpnSelect(wpnId);
             });
         }
         //set the have choose wpn
-        if (StaticData.roles_wpnChoose1[(int)StaticData.role_now - 1] != 0) {
-            wpnChoose1 = StaticData.roles_wpnChoose1[(int)StaticData.role_now - 1];
+        if (StaticData.roles_wpnChoose1[StaticData.role_now - 1] != 0) {
+            wpnChoose1 = StaticData.roles_wpnChoose1[StaticData.role_now - 1];
             wpnTotalChoose1 = wpnContent.FindChild("Wpn_Cell" + wpnChoose1).FindChild("mark").GetComponent<Image>();
             wpnTotalChoose1.enabled = true;
         }
@@ -212,8 +212,8 @@ public class PrepareUI : MonoBehaviour {
         im_choose[0].sprite = MyTools.LoadSprite("pic/weaponIcon/im_wpnIcon" + nowListId);
         im_choose[0].SetNativeSize();
 
-        if (StaticData.roles_wpnChoose2[(int)StaticData.role_now - 1] != 0) {
-            wpnChoose2 = StaticData.roles_wpnChoose2[(int)StaticData.role_now - 1];
+        if (StaticData.roles_wpnChoose2[StaticData.role_now - 1] != 0) {
+            wpnChoose2 = StaticData.roles_wpnChoose2[StaticData.role_now - 1];
             wpnTotalChoose2 = wpnContent.FindChild("Wpn_Cell" + wpnChoose2).FindChild("mark").GetComponent<Image>();
             wpnTotalChoose2.enabled = true;
         }
@@ -286,10 +286,10 @@ public class PrepareUI : MonoBehaviour {
     public void OnPrepare() {
         AudioControl.GetInstance().playWhichAudio(gameObject, "ui_button_push");
         if (wpnChoose1 != 0) {
-            StaticData.roles_wpnChoose1[(int)StaticData.role_now - 1] = wpnChoose1;
-            StaticData.roles_wpnChoose2[(int)StaticData.role_now - 1] = wpnChoose2;
-            PlayerPrefs.SetInt("wpnC1" + ((int)StaticData.role_now - 1), wpnChoose1);
-            PlayerPrefs.SetInt("wpnC2" + ((int)StaticData.role_now - 1), wpnChoose2);
+            StaticData.roles_wpnChoose1[StaticData.role_now - 1] = wpnChoose1;
+            StaticData.roles_wpnChoose2[StaticData.role_now - 1] = wpnChoose2;
+            PlayerPrefs.SetInt("wpnC1" + (StaticData.role_now - 1), wpnChoose1);
+            PlayerPrefs.SetInt("wpnC2" + (StaticData.role_now - 1), wpnChoose2);
 
             ReadyToStart();
         } else {MsgTipUI.instance.ShowMsgBox(303);}
@@ -324,9 +324,9 @@ public class PrepareUI : MonoBehaviour {
     public void OnChooseRe(int _id) {
         AudioControl.GetInstance().playWhichAudio(gameObject, "ui_button_push");
 
-        if (StaticData.AdviceCardId[(int)StaticData.role_now - 1] != _id) {
-            StaticData.AdviceCardId[(int)StaticData.role_now - 1] = _id;
-            PlayerPrefs.SetInt("AdviceCardId" + ((int)StaticData.role_now - 1), _id);
+        if (StaticData.AdviceCardId[StaticData.role_now - 1] != _id) {
+            StaticData.AdviceCardId[StaticData.role_now - 1] = _id;
+            PlayerPrefs.SetInt("AdviceCardId" + (StaticData.role_now - 1), _id);
 
             UpdateNewCardShow();
         }
@@ -338,11 +338,11 @@ public class PrepareUI : MonoBehaviour {
     /// </summary>
     private void UpdateNewCardShow() {
         for (int i = 0; i < 4; i++) {
-            string cCid = "pic/cardIcon/im_cardIcon" + StaticData.CardGroupNum[StaticData.AdviceCardId[(int)StaticData.role_now - 1]][i];
+            string cCid = "pic/cardIcon/im_cardIcon" + StaticData.CardGroupNum[StaticData.AdviceCardId[StaticData.role_now - 1]][i];
             im_usedCard[i].sprite = MyTools.LoadSprite(cCid);
         }
         for (int i = 0; i < 3; i++) {
-            if (i == StaticData.AdviceCardId[(int)StaticData.role_now - 1]) {
+            if (i == StaticData.AdviceCardId[StaticData.role_now - 1]) {
                 btn_use[i].SetActive(false);
                 im_used[i].SetActive(true);
             } else {
@@ -462,7 +462,7 @@ public class PrepareUI : MonoBehaviour {
         dragPos.y = t.position.y * (720f / Screen.height) - 720f / 2f;
         cardIntro.gameObject.SetActive(true);
         cardIntro.localPosition = new Vector3(dragPos.x, dragPos.y, 0);
-        UpdateCardMsg(cardIntro, StaticData.CardGroupNum[(int)StaticData.AdviceCardId[(int)StaticData.role_now - 1]][0]);
+        UpdateCardMsg(cardIntro, StaticData.CardGroupNum[StaticData.AdviceCardId[StaticData.role_now - 1]][0]);
     }
     public void OnPointDow14(BaseEventData eventData) {
         PointerEventData t = eventData as PointerEventData;
@@ -470,7 +470,7 @@ public class PrepareUI : MonoBehaviour {
         dragPos.y = t.position.y * (720f / Screen.height) - 720f / 2f;
         cardIntro.gameObject.SetActive(true);
         cardIntro.localPosition = new Vector3(dragPos.x, dragPos.y, 0);
-        UpdateCardMsg(cardIntro, StaticData.CardGroupNum[(int)StaticData.AdviceCardId[(int)StaticData.role_now - 1]][1]);
+        UpdateCardMsg(cardIntro, StaticData.CardGroupNum[StaticData.AdviceCardId[StaticData.role_now - 1]][1]);
     }
     public void OnPointDow15(BaseEventData eventData) {
         PointerEventData t = eventData as PointerEventData;
@@ -478,7 +478,7 @@ public class PrepareUI : MonoBehaviour {
         dragPos.y = t.position.y * (720f / Screen.height) - 720f / 2f;
         cardIntro.gameObject.SetActive(true);
         cardIntro.localPosition = new Vector3(dragPos.x, dragPos.y, 0);
-        UpdateCardMsg(cardIntro, StaticData.CardGroupNum[(int)StaticData.AdviceCardId[(int)StaticData.role_now - 1]][2]);
+        UpdateCardMsg(cardIntro, StaticData.CardGroupNum[StaticData.AdviceCardId[StaticData.role_now - 1]][2]);
     }
     public void OnPointDow16(BaseEventData eventData) {
         PointerEventData t = eventData as PointerEventData;
@@ -486,7 +486,7 @@ public class PrepareUI : MonoBehaviour {
         dragPos.y = t.position.y * (720f / Screen.height) - 720f / 2f;
         cardIntro.gameObject.SetActive(true);
         cardIntro.localPosition = new Vector3(dragPos.x, dragPos.y, 0);
-        UpdateCardMsg(cardIntro, StaticData.CardGroupNum[(int)StaticData.AdviceCardId[(int)StaticData.role_now - 1]][3]);
+        UpdateCardMsg(cardIntro, StaticData.CardGroupNum[StaticData.AdviceCardId[StaticData.role_now - 1]][3]);
     }
     /// <summary>
     /// Hides the popup on release whichever card opened it.

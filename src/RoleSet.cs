@@ -489,15 +489,15 @@ public class RoleSet : MonoBehaviour
         {
             // Table line names have the form "card_<id>", so the part after the first '_' is the
             // numeric id the server receives, e.g. "card_12" sends 12.
-            brow = int.Parse(maleEyebrowStr[m_eyebrowId].Split('_')[1].ToString());
-            eye = int.Parse(maleEyeStr[m_eyeId].Split('_')[1].ToString());
-            month = int.Parse(maleMouthStr[m_mouthId].Split('_')[1].ToString());
+            brow = int.Parse(maleEyebrowStr[m_eyebrowId].Split('_')[1]);
+            eye = int.Parse(maleEyeStr[m_eyeId].Split('_')[1]);
+            month = int.Parse(maleMouthStr[m_mouthId].Split('_')[1]);
         }
         else
         {
-            brow = int.Parse(femaleEyebrowStr[m_eyebrowId].Split('_')[1].ToString());
-            eye = int.Parse(femaleEyeStr[m_eyeId].Split('_')[1].ToString());
-            month = int.Parse(femaleMouthStr[m_mouthId].Split('_')[1].ToString());
+            brow = int.Parse(femaleEyebrowStr[m_eyebrowId].Split('_')[1]);
+            eye = int.Parse(femaleEyeStr[m_eyeId].Split('_')[1]);
+            month = int.Parse(femaleMouthStr[m_mouthId].Split('_')[1]);
         }
         msg_role.PackInt32(brow);
         msg_role.PackInt32(eye);

@@ -171,7 +171,7 @@ public class TaskUI : MonoBehaviour
             if (taskTr == null)
             {
                 GameObject TaskCell = Resources.Load("Prefabs/UI/Task_Cell", typeof(GameObject)) as GameObject;
-                taskTr = (GameObject.Instantiate(TaskCell, dayContent) as GameObject).transform;
+                taskTr = GameObject.Instantiate(TaskCell, dayContent).transform;
                 taskTr.name = "Task_Cell" + k;
             }
 
@@ -266,7 +266,7 @@ public class TaskUI : MonoBehaviour
     public void InitTaskGrow()
     {
         GameObject TaskCell = Resources.Load("Prefabs/UI/Task_Cell", typeof(GameObject)) as GameObject;
-        Transform taskTr = (GameObject.Instantiate(TaskCell, growContent) as GameObject).transform;
+        Transform taskTr = GameObject.Instantiate(TaskCell, growContent).transform;
         taskTr.name = "GrowTask";
 
         // Every entry writes into the same single cell, so only the last valid one stays visible.
@@ -463,7 +463,7 @@ public class TaskUI : MonoBehaviour
         {
             // Takes the id from the text after the first '_' in the row name; short.Parse throws
             // if that text is missing or out of range.
-            int taskId = short.Parse(task.lineName.Split('_')[1] + "");
+            int taskId = short.Parse(task.lineName.Split('_')[1]);
             int endNum = 0;
             byte state = 0;
 
@@ -512,7 +512,7 @@ public class TaskUI : MonoBehaviour
             if (taskTr == null)
             {
                 GameObject TaskCell = Resources.Load("Prefabs/UI/Task_Cell", typeof(GameObject)) as GameObject;
-                taskTr = (GameObject.Instantiate(TaskCell, acvContent) as GameObject).transform;
+                taskTr = GameObject.Instantiate(TaskCell, acvContent).transform;
                 taskTr.name = "Task_Cell" + k;
             }
             Image taskIcon = taskTr.FindChild("icon").GetComponent<Image>();

@@ -54,7 +54,7 @@ public class WeaponUI : MonoBehaviour
 
         for (int i = 0; i < wpnNum; i++)
         {
-            GameObject wpnInstance = GameObject.Instantiate(wpnPrrfabs) as GameObject;
+            GameObject wpnInstance = GameObject.Instantiate(wpnPrrfabs);
             wpnInstance.transform.SetParent(WpnContent.transform);
             // Resets scale after SetParent, which keeps the world scale by default under a scaled
             // canvas.
