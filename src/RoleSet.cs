@@ -376,22 +376,22 @@ public class RoleSet : MonoBehaviour
         if (m_roleId != _newId)
         {
             m_roleId = _newId;
-            int check = 0;
+            int presetIndex = 0;
             // Presets above 2000 are female. Subtracting 1997 puts 2001-2004 at 4-7, while
             // 1001-1004 land at 0-3, so one number covers gender and preset.
             if (m_roleId > 2000)
             {
-                check = m_roleId - 1997; 
+                presetIndex = m_roleId - 1997; 
             }
             else
             {
-                check = m_roleId - 1001;
+                presetIndex = m_roleId - 1001;
             }
-            // Face indices follow the preset: check % 4 maps 1001-1004 and 2001-2004 alike to 0-3,
+            // Face indices follow the preset: presetIndex % 4 maps 1001-1004 and 2001-2004 alike to 0-3,
             // so each preset opens on its own eye, eyebrow and mouth entry.
-            m_eyeId = (byte)(check % 4);
-            m_eyebrowId = (byte)(check % 4);
-            m_mouthId = (byte)(check % 4);
+            m_eyeId = (byte)(presetIndex % 4);
+            m_eyebrowId = (byte)(presetIndex % 4);
+            m_mouthId = (byte)(presetIndex % 4);
             OnChangeModel();
             ChangeModelType();
         }
@@ -464,44 +464,44 @@ public class RoleSet : MonoBehaviour
     // 创建角色
     public void SendCreateMsg()
     {
-        byte check = 0;
+        byte presetIndex = 0;
         // Same encoding as OnRoleChoose: 1001 gives 0, 2004 gives 7. It goes out as a single byte,
         // so it must stay within 0-255.
         if (m_roleId > 2000)
         {
-            check = (byte)(m_roleId - 1997);
+            presetIndex = (byte)(m_roleId - 1997);
         }
         else
         {
-            check = (byte)(m_roleId - 1001);
+            presetIndex = (byte)(m_roleId - 1001);
         }
         Msg msg_role = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGCreatePlayer);
         msg_role.BeginPack();
         msg_role.PackString(nameInput.text);
         // The field order here (name, preset byte, eyebrow, eye, mouth, four trait bytes) is the
         // message layout for 1037 and must not be reordered.
-        msg_role.PackByte(check);
+        msg_role.PackByte(presetIndex);
 
         int brow = 0;
         int eye = 0;
-        int month = 0;
+        int mouth = 0;
         if (m_sex == 0)
         {
             // Table line names have the form "card_<id>", so the part after the first '_' is the
             // numeric id the server receives, e.g. "card_12" sends 12.
             brow = int.Parse(maleEyebrowStr[m_eyebrowId].Split('_')[1]);
             eye = int.Parse(maleEyeStr[m_eyeId].Split('_')[1]);
-            month = int.Parse(maleMouthStr[m_mouthId].Split('_')[1]);
+            mouth = int.Parse(maleMouthStr[m_mouthId].Split('_')[1]);
         }
         else
         {
             brow = int.Parse(femaleEyebrowStr[m_eyebrowId].Split('_')[1]);
             eye = int.Parse(femaleEyeStr[m_eyeId].Split('_')[1]);
-            month = int.Parse(femaleMouthStr[m_mouthId].Split('_')[1]);
+            mouth = int.Parse(femaleMouthStr[m_mouthId].Split('_')[1]);
         }
         msg_role.PackInt32(brow);
         msg_role.PackInt32(eye);
-        msg_role.PackInt32(month);
+        msg_role.PackInt32(mouth);
         // The four trait bytes are whatever the last onChooseN call set, or the initial { 4, 2, 2,
         // 2 }, which equals profile 1.
         msg_role.PackByte(m_value[0]);
@@ -906,11 +906,11 @@ public class RoleSet : MonoBehaviour
         }
         else
         {
-            string strPants = "card_" + _str;
-            string modePants = clothesData[strPants]["model"];
+            string strDress1 = "card_" + _str;
+            string modelDress1 = clothesData[strDress1]["model"];
             if (roleGo != null && modelSet != null)
             {
-                modelSet.AddPart("dress1", modePants);
+                modelSet.AddPart("dress1", modelDress1);
             }
         }
     }
@@ -929,11 +929,11 @@ public class RoleSet : MonoBehaviour
         }
         else
         {
-            string strPants = "card_" + _str;
-            string modePants = clothesData[strPants]["model"];
+            string strDress2 = "card_" + _str;
+            string modelDress2 = clothesData[strDress2]["model"];
             if (roleGo != null && modelSet != null)
             {
-                modelSet.AddPart("dress2", modePants);
+                modelSet.AddPart("dress2", modelDress2);
             }
         }
     }
