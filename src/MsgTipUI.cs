@@ -134,7 +134,7 @@ public class MsgTipUI : MonoBehaviour {
         _content.text = msgData[xml_head]["context"];
     }
 
-    public void ShowTaskMsgBox(TableValue whinOne, int _taskId)
+    public void ShowTaskMsgBox(TableValue taskData, int _taskId)
     {
         string xmlHead = MyTools.GetXmlHeadStr(_taskId);
 
@@ -149,15 +149,15 @@ public class MsgTipUI : MonoBehaviour {
 
         Image im_coin = temp.transform.FindChild("coin").GetComponent<Image>();
         Text T_coin = temp.transform.FindChild("T_coin").GetComponent<Text>();
-        T_coin.text = whinOne[xmlHead]["gold"];
+        T_coin.text = taskData[xmlHead]["gold"];
 
         Image im_exp = temp.transform.FindChild("exp").GetComponent<Image>();
         Text T_exp = temp.transform.FindChild("T_exp").GetComponent<Text>();
-        T_exp.text = whinOne[xmlHead]["exp"];
+        T_exp.text = taskData[xmlHead]["exp"];
 
         Image im_extra = temp.transform.FindChild("im_extra").GetComponent<Image>();
         Text T_extra = temp.transform.FindChild("T_extra").GetComponent<Text>();
-        string extra_id = whinOne[xmlHead]["reward_id"];
+        string extra_id = taskData[xmlHead]["reward_id"];
 
         // With no extra reward the extra icon is hidden and the coin and experience items shift
         // right by 62 units to close the gap.
@@ -172,23 +172,23 @@ public class MsgTipUI : MonoBehaviour {
         }
         else
         {
-            string reward_class = whinOne[xmlHead]["reward_class"];
+            string reward_class = taskData[xmlHead]["reward_class"];
             // reward_class 1 shows an icon only for reward id 201; any other id leaves the
             // prefab's default sprite with empty text.
             if(reward_class == "1")
             {
                 if(extra_id == "201")
                 {
-                    T_extra.text = whinOne[xmlHead]["reward_val"];
+                    T_extra.text = taskData[xmlHead]["reward_val"];
                     im_extra.sprite = MyTools.LoadSprite("pic/lottery/im_prizeIcon201");
                 }
             }else if(reward_class == "3")
             {
-                T_extra.text = whinOne[xmlHead]["reward_val"];
+                T_extra.text = taskData[xmlHead]["reward_val"];
                 im_extra.sprite = MyTools.LoadSprite("pic/weaponIcon/im_wpnIcon" + extra_id);
             }else if(reward_class == "4")
             {
-                T_extra.text = whinOne[xmlHead]["reward_val"];
+                T_extra.text = taskData[xmlHead]["reward_val"];
                 im_extra.sprite = MyTools.LoadSprite("pic/partIcon/im_PartIcon" + extra_id);
             }
         }
@@ -230,9 +230,9 @@ public class MsgTipUI : MonoBehaviour {
         if (_id == 404)
         {
             XmlHelper.GetInstance().LoadFile("DataTable_Bags_Cost");
-            TableValue whinOne = XmlHelper.GetInstance().ReadFile("DataTable_Bags_Cost");
+            TableValue bagsCostData = XmlHelper.GetInstance().ReadFile("DataTable_Bags_Cost");
             int tag = 0;
-            foreach (LineValue lv in whinOne)
+            foreach (LineValue lv in bagsCostData)
             {
                 int add = int.Parse(lv["bags_add"]);
                 int max = int.Parse(lv["bags_max"]);
@@ -251,7 +251,7 @@ public class MsgTipUI : MonoBehaviour {
             string head = MyTools.GetXmlHeadStr(tag);
             string str;
             // Cost type 101 is shown as gold, anything else as diamonds.
-            if (whinOne[head]["cost_type"] == "101")
+            if (bagsCostData[head]["cost_type"] == "101")
             {
                 str = "金币";
             }
@@ -260,7 +260,7 @@ public class MsgTipUI : MonoBehaviour {
                 str = "钻石";
             }
 
-            content.text = "扩展背包需要消耗" + str + whinOne[head]["cost_val"] + "是否进行扩展";
+            content.text = "扩展背包需要消耗" + str + bagsCostData[head]["cost_val"] + "是否进行扩展";
             
         }
 
