@@ -343,11 +343,11 @@ public class MsgTipUI : MonoBehaviour {
 
         btn_Yes.onClick.RemoveAllListeners();
         btn_Yes.gameObject.SetActive(true);
-        btn_Yes.transform.localPosition = new Vector3(-142,posY,0);
+        btn_Yes.transform.localPosition = new Vector3(-posX,posY,0);
 
         btn_No.onClick.RemoveAllListeners();
         btn_No.gameObject.SetActive(true);
-        btn_No.transform.localPosition = new Vector3(142,posY,0);
+        btn_No.transform.localPosition = new Vector3(posX,posY,0);
     }
 
     public void OnReConnect()
