@@ -999,11 +999,11 @@ public class BagUI : MonoBehaviour {
     }
     public void OnResolveWpnSure()
     {
-        Msg _msgGetEquipment = SendMsgMng.Get().GetMsg((int)OutMessage.BREAK_WPN);
-        _msgGetEquipment.BeginPack();
-        _msgGetEquipment.PackInt32(chooseWpnGid);
-        _msgGetEquipment.EndPack();
-        _msgGetEquipment.Send();
+        Msg _msg = SendMsgMng.Get().GetMsg((int)OutMessage.BREAK_WPN);
+        _msg.BeginPack();
+        _msg.PackInt32(chooseWpnGid);
+        _msg.EndPack();
+        _msg.Send();
     }
 
     /// <summary>

@@ -203,8 +203,8 @@ public class DressUI : MonoBehaviour
                 }
                 else if (costStr == "1")
                 {
-                    GameObject SellDia = instPfb.transform.FindChild("im_coinIcon").gameObject;
-                    SellDia.SetActive(false);
+                    GameObject SellCoin = instPfb.transform.FindChild("im_coinIcon").gameObject;
+                    SellCoin.SetActive(false);
                 }
 
                 Text tValue = instPfb.transform.FindChild("T_cost").GetComponent<Text>();

@@ -219,18 +219,18 @@ public class MainUI : MonoBehaviour
         // at 640,360.
         if (matchCanvas == null)
         {
-            GameObject prefab = GameObject.Find("MatchCanvas");
-            if (prefab == null)
+            GameObject matchGo = GameObject.Find("MatchCanvas");
+            if (matchGo == null)
             {
                 GameObject matchPrefab = Resources.Load("Prefabs/UI/MatchCanvas", typeof(GameObject)) as GameObject;
-                prefab = Instantiate<GameObject>(matchPrefab);
-                prefab.transform.localPosition = new Vector3(640, 360, 0);
+                matchGo = Instantiate<GameObject>(matchPrefab);
+                matchGo.transform.localPosition = new Vector3(640, 360, 0);
             }
-            if (prefab != null)
+            if (matchGo != null)
             {
-                matchCanvas = prefab.GetComponent<Canvas>();
+                matchCanvas = matchGo.GetComponent<Canvas>();
             }
-            Transform matchLayer = prefab.transform.FindChild("MatchLayer");
+            Transform matchLayer = matchGo.transform.FindChild("MatchLayer");
             T_matchTime = matchLayer.FindChild("T_time1").GetComponent<Text>();
         }
         matchCanvas.enabled = true;

@@ -159,8 +159,8 @@ public class PrepareUI : MonoBehaviour {
             im.sprite = MyTools.LoadSprite("pic/weaponIcon/im_wpnIcon" + _id);
             Image im_wpnKuang = wpn_Cell.FindChild("im_wpnKuang").GetComponent<Image>();
             im_wpnKuang.sprite = MyTools.LoadSprite("pic/weaponIcon/bag_kuang_1");
-            Image btn = wpn_Cell.GetComponent<Image>();
-            btn.sprite = MyTools.LoadSprite("pic/lottery/kuang_1_1");
+            Image im_cellBg = wpn_Cell.GetComponent<Image>();
+            im_cellBg.sprite = MyTools.LoadSprite("pic/lottery/kuang_1_1");
 
             GameObject T_level = wpn_Cell.FindChild("T_level").gameObject;
             T_level.SetActive(false);
@@ -186,8 +186,8 @@ public class PrepareUI : MonoBehaviour {
             int quality = item.Value.Quality;
             Image im_wpnKuang = wpn_Cell.FindChild("im_wpnKuang").GetComponent<Image>();
             im_wpnKuang.sprite = MyTools.LoadSprite("pic/weaponIcon/bag_kuang_" + quality);
-            Image btn = wpn_Cell.GetComponent<Image>();
-            btn.sprite = MyTools.LoadSprite("pic/lottery/kuang_1_" + quality);
+            Image im_cellBg = wpn_Cell.GetComponent<Image>();
+            im_cellBg.sprite = MyTools.LoadSprite("pic/lottery/kuang_1_" + quality);
 
             Text T_level =wpn_Cell.FindChild("T_level").GetComponent<Text>();
             T_level.text = "+" + item.Value.Level;
@@ -498,28 +498,28 @@ public class PrepareUI : MonoBehaviour {
     private void UpdateCardMsg(Transform tr,int _cardId) {
         // Card rows are keyed by the string MyTools.GetXmlHeadStr gives for the card id. The
         // "prop" column picks the frame picture and is also written as the cost text.
-        LineValue caNum = cardData[MyTools.GetXmlHeadStr(_cardId)];
+        LineValue cardLine = cardData[MyTools.GetXmlHeadStr(_cardId)];
         //set card frame
         Image im_cardFrame = tr.FindChild("btn_card").GetComponent<Image>();
-        im_cardFrame.sprite = MyTools.LoadSprite("pic/cardFrame/card_bg_" + caNum["prop"]);
+        im_cardFrame.sprite = MyTools.LoadSprite("pic/cardFrame/card_bg_" + cardLine["prop"]);
         //set card icon
         Image im_cardIcon = tr.FindChild("im_cardIcon").GetComponent<Image>();
         im_cardIcon.sprite = MyTools.LoadSprite("pic/cardIcon/im_cardIcon" + _cardId);
         //set name 
         Text cardName = tr.FindChild("T_name").GetComponent<Text>();
-        cardName.text = caNum["name"];//name
+        cardName.text = cardLine["name"];//name
         //set cost
         Text cardCost = tr.FindChild("T_cost").GetComponent<Text>();
-        cardCost.text = caNum["prop"];
+        cardCost.text = cardLine["prop"];
         //set intro
         Text T_intro2 = tr.FindChild("T_intro2").GetComponent<Text>();
         Text T_intro3 = tr.FindChild("T_intro3").GetComponent<Text>();
-        string str1 = caNum["context1"];
+        string str1 = cardLine["context1"];
         // An empty intro line hides its text object, so a card with one line shows no blank second
         // line.
         if (str1 == string.Empty) {T_intro2.gameObject.SetActive(false);}
         else { T_intro2.gameObject.SetActive(true); T_intro2.text = str1;}
-        string str2 = caNum["context2"];
+        string str2 = cardLine["context2"];
         if (str2 == string.Empty) {T_intro3.gameObject.SetActive(false);}
         else { T_intro3.gameObject.SetActive(true); T_intro3.text = str2;}
     }
