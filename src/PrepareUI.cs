@@ -154,9 +154,8 @@ public class PrepareUI : MonoBehaviour {
             Transform wpn_Cell = GameObject.Instantiate<GameObject>(cell_Content, wpnContent).transform;
             wpn_Cell.name = "Wpn_Cell" + wpnId;
 
-            int _id = wpnId;
             Image im = wpn_Cell.FindChild("im_wpnIcon").GetComponent<Image>();
-            im.sprite = MyTools.LoadSprite("pic/weaponIcon/im_wpnIcon" + _id);
+            im.sprite = MyTools.LoadSprite("pic/weaponIcon/im_wpnIcon" + wpnId);
             Image im_wpnKuang = wpn_Cell.FindChild("im_wpnKuang").GetComponent<Image>();
             im_wpnKuang.sprite = MyTools.LoadSprite("pic/weaponIcon/bag_kuang_1");
             Image im_cellBg = wpn_Cell.GetComponent<Image>();
