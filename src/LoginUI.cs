@@ -21,7 +21,7 @@ public class LoginUI : MonoBehaviour {
         LoginManager.GetInstance();
 
         //#region 读取上次战斗的角色武器装备配置
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < StaticData.MAX_ROLE_NUM; i++)
         {
             // The saved keys hold four slots each; missing keys read as 0.
             StaticData.roles_wpnChoose1[i] = PlayerPrefs.GetInt("wpnC1" + i, 0);

@@ -44,7 +44,7 @@ public class RoleChoose : MonoBehaviour
 
         reSetData();
         
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < StaticData.MAX_ROLE_NUM; i++)
         {
             if (i < roleNum)
             {
@@ -88,7 +88,7 @@ public class RoleChoose : MonoBehaviour
                 introGo[k].SetActive(false);
             }
         }
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < StaticData.MAX_ROLE_NUM; i++)
         {
             // Uses i > roleNum, so the slot just after the last character stays clickable (its
             // handler opens RoleSet), and slots past that are disabled.
