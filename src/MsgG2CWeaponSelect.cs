@@ -2,7 +2,7 @@ using UnityEngine;
 using system;
 
 /// <summary>
-/// Result of a weapon pick for a player; declared in a file named after WeaponSelectState.
+/// Result of a weapon pick for a player.
 /// </summary>
 public class MsgG2CWeaponSelect : Msg
 {

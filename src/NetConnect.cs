@@ -106,7 +106,7 @@ public class NetConnect : MonoBehaviour {
         if (_state)
         {
             // Message 1017 is sent just before quitting, so it may not be delivered.
-            Msg msg = SendMsgMng.Get().GetMsg(1017);
+            Msg msg = SendMsgMng.Get().GetMsg((int)MsgType.TypeMsgCGContinuGame);
             msg.BeginPack();
             msg.PackByte(0);
             msg.EndPack();
